@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class MiniAnimFinish : MonoBehaviour
+{
+    private void Awake()
+    {
+        Reg.EventDispatcher.AddEventListener(AppEventType.MiniStory_SendToBag, "SetActive", this, false);
+    }
+
+    public void OpenObject()
+    {
+        gameObject.SetActive(true);
+    }
+}

@@ -1,0 +1,5 @@
+public enum FreeCoinsType
+    {
+        VideoReward = 0,
+        Welcomback = 1,
+    }

@@ -1,0 +1,4 @@
+public interface ICharacter
+{
+    void CharacterCallBack();
+}

@@ -1,0 +1,5 @@
+public interface IGuideObject
+{
+    void OnAttach(DialogBase dialog);
+    void OnDetach();
+}

@@ -1,0 +1,6 @@
+public interface IHintable
+{
+    void UseHint(bool animated = true);
+    void OnDispose();
+    int CostCoins { get; }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IReceiver
+{
+    void ReceiveData(DataSource source);
+}

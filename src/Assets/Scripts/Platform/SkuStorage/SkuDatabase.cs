@@ -1,0 +1,16 @@
+/// <summary>
+/// IAP classs define
+/// </summary>
+public enum SkuType
+{
+    Invalid = 0,
+    RemoveAds = 1,
+    Price = 2,
+}
+
+public enum SkuStateType
+{
+    Normal,
+    Hot,
+    Best,
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public enum TransitionType
+{
+    None,
+
+    Flash,
+    Blind,
+
+    Cloud =3,
+}

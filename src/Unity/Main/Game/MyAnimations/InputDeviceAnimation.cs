@@ -1,0 +1,61 @@
+using DG.Tweening;
+using Reg;
+using UnityEngine;
+
+public class InputDeviceAnimation : ElementAnimation
+{
+    public override void PlayLargenAnim()
+    {
+        var isNull = tweener == null;
+        CheckAnimIsNull();
+        if (tweener.IsPlaying() == false || tweener.isBackwards)
+        {
+            isNull = true;
+            tweener.PlayForward();
+        }
+        if (isNull)
+        {
+            EventDispatcher.DispatchEvent(AppEventType.InputDeviceExpand);
+        }
+
+        FirebaseAnalyticsUtil.recordUserBehavior("Play_lockview_show");
+    }
+
+    public override void PlayReduceAnim()
+    {
+        var isNull = tweener == null;
+        CheckAnimIsNull();
+        if (tweener.IsPlaying() == false || tweener.isBackwards == false)
+        {
+            isNull = true;
+            tweener.PlayBackwards();
+        }
+        if (isNull)
+        {
+            EventDispatcher.DispatchEvent(AppEventType.InputDeviceCollapse);
+        }
+    }
+
+    protected override void CheckAnimIsNull()
+    {
+        if (tweener == null)
+        {
+            tweener = DOTween.Sequence();
+            tweener.Append(Animations.ScaleAnim(transform, toScale, time));
+            tweener.Join(Animations.MoveAnim(transform, endPoint, time));
+            tweener.AppendCallback(() =>
+            {
+                EventDispatcher.DispatchEvent(AppEventType.ReduceEnd, tweener.isBackwards);
+            });
+            tweener.SetAutoKill(false);
+            if (onRewind != null)
+            {
+                tweener.OnRewind(onRewind);
+            }
+            if (onComplete != null)
+            {
+                tweener.OnComplete(onComplete);
+            }
+        }
+    }
+}
