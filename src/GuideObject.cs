@@ -3,11 +3,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-public interface IGuideObject
-{
-    string GroupKey { get; }
-}
-
 public abstract class GuideObject : MonoBehaviour, IGuideObject
 {
     [HideInInspector]

@@ -1,6 +1,5 @@
 using UnityEngine.UI;
 using DG.Tweening;
-using DialogEnum;
 using UnityEngine;
 
 public class InputDevicePanel : MonoSingleton<InputDevicePanel>, IReceiver
@@ -358,7 +357,7 @@ public class InputDevicePanel : MonoSingleton<InputDevicePanel>, IReceiver
 		else
 		{
 			Reg.PlatformAPI.ReportEvent("game_page", "bomb", "lack");
-			DialogManager.ShowDialog(DialogEnum.DialogType.ShopDialog, new DialogContext("main"), DialogEnum.DialogShowOption.STACK);
+			DialogManager.ShowDialog(DialogType.ShopDialog, new DialogContext("main"), DialogShowOption.STACK);
 		}
 
 		return false;

@@ -1,4 +1,3 @@
-using SOLRATEC.NP.Native.AdsModule.CEngine;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;

@@ -69,7 +69,7 @@ public class GiftCodeDialog : DialogBase<DialogContext>
         SoundHelper.Button();
         Close();
 
-        Reg.PlatformAPI.ReportEvent("GiftCodeDialog", "close");
+        Reg.PlatformAPI.ReportEvent("GiftCodeDialog", "close", string.Empty);
     }
 
     private void OnCheckClick()

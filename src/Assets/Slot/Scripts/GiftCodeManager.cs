@@ -1,5 +1,5 @@
 using System;
-using Reg;
+using static Reg;
 using UnityEngine;
 using SimpleJSON;
 
@@ -119,7 +119,7 @@ public class GiftCodeManager : MonoSingleton<GiftCodeManager>
 
         if (response.status == GiftCodeResponse.Status.Ok)
         {
-            Reg.PlatformAPI.ReportEvent("gift_code", "success");
+            Reg.PlatformAPI.ReportEvent("gift_code", "success", string.Empty);
             if (response.diamond > 0)
             {
                 Reg.PlatformAPI.ReportEvent("balance_change", "gift_code", response.diamond.ToString());
@@ -129,7 +129,7 @@ public class GiftCodeManager : MonoSingleton<GiftCodeManager>
         }
         else
         {
-            Reg.PlatformAPI.ReportEvent("gift_code", "fail");
+            Reg.PlatformAPI.ReportEvent("gift_code", "fail", string.Empty);
             if (!string.IsNullOrEmpty(response.message))
             {
                 Reg.PlatformAPI.ShowToast(response.message);

@@ -1,5 +1,6 @@
 public interface IGuideObject
 {
+    string GroupKey { get; }
     void OnAttach(DialogBase dialog);
     void OnDetach();
 }

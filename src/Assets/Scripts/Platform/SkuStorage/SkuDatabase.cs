@@ -6,6 +6,7 @@ public enum SkuType
     Invalid = 0,
     RemoveAds = 1,
     Price = 2,
+    Discount = 3,
 }
 
 public enum SkuStateType

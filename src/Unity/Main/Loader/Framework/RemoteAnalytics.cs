@@ -1,5 +1,4 @@
-using Reg.Framework;
-using Reg;
+using static Reg;
 using SimpleJSON;
 using System;
 using UnityEngine;

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using UnityEngine.EventSystems;
-using Reg;
+using static Reg;
 
 public class LevelListDialogContext : DialogContext {
     public bool IsFinalLevel { get; private set; }

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using Reg;
+using static Reg;
 
 public class LoadingDialog : DialogBase {
     private static LoadingDialog instance;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Reg;
+using static Reg;
 using UnityEngine.UI;
 
 public class NotificationGuideGiftDialog : DialogBase<DialogContext>{

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Reg;
+using static Reg;
 
 public class PreferDialogContext : DialogContext {
     public int LevelOrder { get; private set; }

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using Reg;
+using static Reg;
 
 public class RateUsDialogContext : DialogContext {
 
@@ -31,7 +31,7 @@ public class RateUsDialog : DialogBase<RateUsDialogContext> {
         EventDispatcher.AddEventListener(AppEventType.UpdateRateStar, "OnUpdateRateStar", this, false);
         EventDispatcher.AddEventListener(AppEventType.WhereOrNotFirstClick, "FirstUpClick", this, false);
 
-        PlatformAPI.ReportEvent("rateus", "show");
+        PlatformAPI.ReportEvent("rateus", "show", string.Empty);
     }
 
     protected override void WillClose() {
@@ -53,7 +53,7 @@ public class RateUsDialog : DialogBase<RateUsDialogContext> {
 
             SoundHelper.DialogAppear();
             CloseRateUsDialog();
-            PlatformAPI.ReportEvent("rateus", "5");
+            PlatformAPI.ReportEvent("rateus", "5", string.Empty);
             DialogManager.ShowDialog(DialogType.RateUsSubmitDialog, context, DialogShowOption.STACK);
 
         } else if (index < 5 && index > 0) {
@@ -73,7 +73,7 @@ public class RateUsDialog : DialogBase<RateUsDialogContext> {
         SoundHelper.Button();
         RecordKey();
         CloseRateUsDialog();
-        PlatformAPI.ReportEvent("rateus", "close");
+        PlatformAPI.ReportEvent("rateus", "close", string.Empty);
 
         FirebaseAnalyticsUtil.recordUserBehavior("Rate_us_close");
     }
@@ -90,7 +90,7 @@ public class RateUsDialog : DialogBase<RateUsDialogContext> {
         RecordKey();
         Close();
         PlatformAPI.ShowFaq(2);
-        PlatformAPI.ReportEvent("rateus", index.ToString());
+        PlatformAPI.ReportEvent("rateus", index.ToString(), string.Empty);
         UserBehaviorUtil.TrackUserBehavior("rate_dialog", "submit", allowRepeat: true);
 
         FirebaseAnalyticsUtil.recordUserBehavior("Rate_us_submit");

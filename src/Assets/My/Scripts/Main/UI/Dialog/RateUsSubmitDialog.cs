@@ -24,7 +24,7 @@ public class RateUsSubmitDialog : DialogBase<RateUsDialogContext> {
         UserStrategy.RecordRated();
         // 上传反馈数据
         RemoteAnalytics.LogRateUs();
-        Reg.PlatformAPI.ReportEvent("rateussubmit", "1");
+        Reg.PlatformAPI.ReportEvent("rateussubmit", "1", string.Empty);
         UserBehaviorUtil.TrackUserBehavior("rate_dialog", "submit", allowRepeat: true);
 
         FirebaseAnalyticsUtil.recordUserBehavior("Rate_us_submit");     //rateus页面按下提交按钮
@@ -34,7 +34,7 @@ public class RateUsSubmitDialog : DialogBase<RateUsDialogContext> {
         SoundHelper.Button();
         RecordKey();
         Close();
-        Reg.PlatformAPI.ReportEvent("rateussubmit", "0");
+        Reg.PlatformAPI.ReportEvent("rateussubmit", "0", string.Empty);
         UserBehaviorUtil.TrackUserBehavior("rate_dialog", "close", allowRepeat: true);
 
         FirebaseAnalyticsUtil.recordUserBehavior("Rate_us_close");   //rateus页面按下关闭按钮

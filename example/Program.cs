@@ -1,0 +1,167 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+/// <summary>
+/// The host's part: sets the save folder, the scene table and the clock, loads the first scene,
+/// runs frames and takes typed commands from standard input.
+/// </summary>
+public static class Program
+{
+    // The Java layer's callbacks: only the Android-bridge stand-in or a test's own call sends these.
+    private static readonly string[] javaCallbackTargets = { "AndroidAdBridge", "PaymentController", "GiftCodeManager" };
+
+    public static void Main(string[] args)
+    {
+        EngineHost.Reset(Path.Combine(Directory.GetCurrentDirectory(), "save"));
+        EngineHost.LaunchUrl = args.Length > 0 ? args[0] : null;
+        SceneTable.Define();
+        EngineHost.LoadFirstScene(SceneTable.FirstScene);
+        EngineHost.Step();
+
+        string line;
+        while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0)
+            {
+                continue;
+            }
+            Console.WriteLine("> " + line);
+            try
+            {
+                Execute(line);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("! " + e.Message);
+            }
+        }
+        if (!EngineHost.QuitRequested)
+        {
+            EngineHost.Quit();
+        }
+    }
+
+    /// <summary>
+    /// Runs one typed command.
+    /// </summary>
+    public static void Execute(string line)
+    {
+        var words = line.Split(' ', 4, StringSplitOptions.RemoveEmptyEntries);
+        switch (words[0])
+        {
+            case "wait":
+                EngineHost.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
+                break;
+            case "click":
+                Click(Newest(words[1]));
+                EngineHost.Step();
+                break;
+            case "send":
+                Send(Newest(words[1]), words[2], words.Length > 3 ? words[3] : null);
+                EngineHost.Step();
+                break;
+            case "type":
+                var field = Newest(words[1]).GetComponents<MonoBehaviour>().OfType<InputField>().First();
+                field.text = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries).ElementAtOrDefault(2) ?? string.Empty;
+                field.onValueChanged.Invoke(field.text);
+                field.onEndEdit.Invoke(field.text);
+                EngineHost.Step();
+                break;
+            case "back":
+                EngineHost.PressKey(KeyCode.Escape);
+                EngineHost.Step();
+                break;
+            case "list":
+                List();
+                break;
+            case "quit":
+                EngineHost.Quit();
+                break;
+            default:
+                Console.WriteLine("! commands: wait SECONDS, click NAME, send NAME METHOD [ARG], type NAME TEXT, back, list, quit");
+                break;
+        }
+    }
+
+    public static GameObject Newest(string name)
+    {
+        var found = EngineHost.AllGameObjects().LastOrDefault(x => x.activeInHierarchy && x.name == name);
+        if (found == null)
+        {
+            throw new ArgumentException("no active object named " + name);
+        }
+        return found;
+    }
+
+    private static void Click(GameObject target)
+    {
+        var components = target.GetComponents<MonoBehaviour>();
+        var button = components.OfType<Button>().FirstOrDefault();
+        if (button != null)
+        {
+            if (button.interactable)
+            {
+                button.onClick.Invoke();
+            }
+            else
+            {
+                Console.WriteLine("! " + target.name + " is not interactable");
+            }
+            return;
+        }
+        var data = new PointerEventData(null);
+        foreach (var handler in components.OfType<IPointerDownHandler>())
+        {
+            handler.OnPointerDown(data);
+        }
+        foreach (var handler in components.OfType<IPointerUpHandler>())
+        {
+            handler.OnPointerUp(data);
+        }
+        foreach (var handler in components.OfType<IPointerClickHandler>())
+        {
+            handler.OnPointerClick(data);
+        }
+    }
+
+    private static void Send(GameObject target, string method, string arg)
+    {
+        if (javaCallbackTargets.Contains(target.name))
+        {
+            throw new ArgumentException(target.name + " takes only the Java layer's callbacks");
+        }
+        foreach (var component in target.GetComponents<MonoBehaviour>())
+        {
+            var info = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
+            if (info != null)
+            {
+                object[] values = arg == null ? new object[0]
+                    : new[] { Convert.ChangeType(arg, info.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) };
+                info.Invoke(component, values);
+                return;
+            }
+        }
+        throw new ArgumentException("no public method " + method + " on " + target.name);
+    }
+
+    private static void List()
+    {
+        var live = EngineHost.AllGameObjects().Where(x => x.activeInHierarchy).ToList();
+        Console.WriteLine("scene: " + EngineHost.CurrentScene);
+        var dialogs = live.SelectMany(x => x.GetComponents<MonoBehaviour>().OfType<DialogBase>()).Select(x => x.DialogType.ToString());
+        Console.WriteLine("dialogs: " + string.Join(", ", dialogs));
+        var buttons = live.SelectMany(x => x.GetComponents<MonoBehaviour>().OfType<Button>())
+            .Select(x => x.gameObject.name + (x.interactable ? string.Empty : " (off)"));
+        Console.WriteLine("buttons: " + string.Join(", ", buttons));
+        var texts = live.SelectMany(x => x.GetComponents<MonoBehaviour>().OfType<Text>())
+            .Where(x => !string.IsNullOrEmpty(x.text)).Select(x => x.gameObject.name + "=\"" + x.text + "\"");
+        Console.WriteLine("texts: " + string.Join(", ", texts));
+    }
+}

@@ -1,0 +1,119 @@
+// Stand-in for the Unity player's host side (headless; no Unity API): scene table, reset, frames, keys, pause/quit, the log.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public static class EngineHost
+    {
+        static readonly Dictionary<string, (Type[] roots, Type[] kept)> scenes = new Dictionary<string, (Type[], Type[])>();
+        static readonly List<(string name, AsyncOperation op)> pendingScenes = new List<(string, AsyncOperation)>();
+        static List<Action> queued = new List<Action>();
+
+        public static List<string> Log { get; } = new List<string>();
+        public static string LaunchUrl { get; set; }
+        public static bool QuitRequested { get; private set; }
+        public static string CurrentScene { get; private set; }
+        public static string ResourcesRoot { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
+
+        /// <summary>roots: one placeholder GameObject per type, named after it, carrying it; kept: the same, kept with DontDestroyOnLoad.</summary>
+        public static void DefineScene(string name, Type[] roots, Type[] kept = null) => scenes[name] = (roots ?? new Type[0], kept ?? new Type[0]);
+
+        /// <summary>A clean world: every object destroyed, no scenes, time 0, no input, actions, coroutines, invokes or tweens, an empty log,
+        /// LaunchUrl and QuitRequested cleared; PlayerPrefs read again from the new persistentDataPath.</summary>
+        public static void Reset(string persistentDataPath)
+        {
+            Engine.Clear();
+            Resources.Clear();
+            scenes.Clear();
+            pendingScenes.Clear();
+            queued.Clear();
+            CurrentScene = null;
+            QuitRequested = false;
+            LaunchUrl = null;
+            Time.Reset();
+            Input.pressed.Clear();
+            Input.down.Clear();
+            Application.persistentDataPath = persistentDataPath;
+            Directory.CreateDirectory(persistentDataPath);
+            PlayerPrefs.Reload();
+            DG.Tweening.DOTween.KillAll();
+            Log.Clear();
+        }
+
+        public static void LoadFirstScene(string name) => BuildScene(name);
+
+        /// <summary>One frame: queued actions, Start, Update, FixedUpdate, coroutines, Invoke, DOTween, end of frame, destroys, scene loads.</summary>
+        public static void Step(float dt = 1f / 60)
+        {
+            var due = queued;
+            queued = new List<Action>();
+            Engine.Frame(dt, due);
+        }
+
+        public static void Run(float seconds)
+        {
+            for (int i = (int)Math.Ceiling(seconds * 60 - 1e-3); i > 0; i--) Step();
+        }
+
+        public static void PressKey(KeyCode key) => Input.pressed.Add(key);
+        public static void Pause(bool paused) => Engine.CallAll("OnApplicationPause", paused);
+
+        public static void Quit()
+        {
+            Engine.CallAll("OnApplicationQuit");
+            QuitRequested = true;
+        }
+
+        public static IEnumerable<GameObject> AllGameObjects() => Engine.objects.Where(g => !g.destroyed).ToArray();
+        public static void RunOnNextFrame(Action action) => queued.Add(action);
+
+        internal static void Write(string line)
+        {
+            Log.Add(line);
+            Console.WriteLine(line);
+        }
+
+        internal static AsyncOperation RequestScene(string name)
+        {
+            if (!scenes.ContainsKey(name))
+            {
+                Debug.LogError("Scene '" + name + "' couldn't be loaded because it is not in the host's scene table.");
+                return null;
+            }
+            var op = new AsyncOperation();
+            pendingScenes.Add((name, op));
+            return op;
+        }
+
+        internal static void LoadPendingScenes()
+        {
+            while (pendingScenes.Count > 0 && pendingScenes[0].op.allowSceneActivation)
+            {
+                var (name, op) = pendingScenes[0];
+                pendingScenes.RemoveAt(0);
+                BuildScene(name);
+                op.progress = 1f;
+                op.isDone = true;
+            }
+            if (pendingScenes.Count > 0) pendingScenes[0].op.progress = 0.9f;
+        }
+
+        /// <summary>Destroys the scene's objects (not those kept by DontDestroyOnLoad), then makes the named scene's roots:
+        /// the kept ones, then the others, in table order; each gets Awake/OnEnable now, Start in the next frame.</summary>
+        static void BuildScene(string name)
+        {
+            foreach (var g in Engine.objects.ToArray())
+                if (!g.destroyed && g.transform.parent == null && !g.kept) Engine.DestroyNow(g);
+            CurrentScene = name;
+            var (roots, kept) = scenes[name];
+            foreach (var type in kept.Concat(roots))
+            {
+                var g = new GameObject(type.Name, true, true, 0) { kept = kept.Contains(type) };
+                g.AddComponent(type);
+            }
+        }
+    }
+}

@@ -1,0 +1,91 @@
+// Stand-in for UnityEngine.Resources (headless): files under EngineHost.ResourcesRoot; blank prefabs and art where nothing is written.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
+        static Dictionary<string, Type[]> typesByName;
+        static int assemblies;
+
+        public static Object Load(string path) => Load(path, typeof(Object));
+        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
+
+        static Object Load(string path, Type type)
+        {
+            string key = type.FullName + ":" + path;
+            if (!cache.TryGetValue(key, out var asset) || !ReferenceEquals(asset, null) && asset.destroyed) cache[key] = asset = Make(path, type);
+            return asset;
+        }
+
+        /// <summary>A prefab (a blank one: nothing is written), a ScriptableObject from its .json, a TextAsset from any file,
+        /// or a blank placeholder for missing art.</summary>
+        static Object Make(string path, Type type)
+        {
+            string name = path.Substring(path.LastIndexOf('/') + 1);
+            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) return Prefab(name, type);
+            if (typeof(ScriptableObject).IsAssignableFrom(type))
+            {
+                string json = Find(path, ".json");
+                if (json == null || type.IsAbstract) return null;
+                var so = ScriptableObject.CreateInstance(type);
+                JsonUtility.FromJsonOverwrite(File.ReadAllText(json), so);
+                so.name = name;
+                return so;
+            }
+            string file = Find(path, null);
+            if (file != null && type.IsAssignableFrom(typeof(TextAsset))) return new TextAsset(File.ReadAllBytes(file)) { name = name };
+            if (type == typeof(Object) || type == typeof(TextAsset) || type.IsAbstract) return null;
+            var blank = (Object)Engine.New(type);
+            blank.name = name;
+            return blank;
+        }
+
+        static string Find(string path, string extension)
+        {
+            string dir = Path.Combine(EngineHost.ResourcesRoot, Path.GetDirectoryName(path) ?? "");
+            string name = Path.GetFileName(path);
+            if (!Directory.Exists(dir)) return null;
+            return Directory.EnumerateFiles(dir).OrderBy(f => f, StringComparer.Ordinal).FirstOrDefault(f =>
+                string.Equals(Path.GetFileNameWithoutExtension(f), name, StringComparison.OrdinalIgnoreCase)
+                && !f.EndsWith(".meta") && (extension == null || f.EndsWith(extension, StringComparison.OrdinalIgnoreCase)));
+        }
+
+        /// <summary>A blank prefab: an object named after the path's last part, carrying the class of that name when it derives from
+        /// the type asked for (any component for a GameObject), else that type when concrete; else null.</summary>
+        static Object Prefab(string name, Type type)
+        {
+            var named = Named(name, type == typeof(GameObject) ? typeof(Component) : type);
+            var cls = named ?? (type != typeof(GameObject) && Placeholders.Concrete(type) ? type : null);
+            if (cls == null && type != typeof(GameObject)) return null;
+            var g = new GameObject(name, false, true, 0);
+            var c = cls != null ? g.AddComponent(cls) : null;
+            return type == typeof(GameObject) ? g : c;
+        }
+
+        static Type Named(string name, Type baseType)
+        {
+            var loaded = AppDomain.CurrentDomain.GetAssemblies();
+            if (assemblies != loaded.Length)
+                (assemblies, typesByName) = (loaded.Length, loaded.SelectMany(a =>
+                {
+                    try { return a.GetTypes(); }
+                    catch (System.Reflection.ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); }
+                }).GroupBy(t => t.Name).ToDictionary(g => g.Key, g => g.ToArray()));
+            return typesByName.TryGetValue(name, out var types) ? types.FirstOrDefault(t => baseType.IsAssignableFrom(t) && Placeholders.Concrete(t)) : null;
+        }
+
+        /// <summary>Forgets every loaded asset; the old ones count as destroyed.</summary>
+        internal static void Clear()
+        {
+            foreach (var asset in cache.Values)
+                if (asset is GameObject || asset is Component) Engine.DestroyNow((asset as Component)?.gameObject ?? asset);
+                else if (!ReferenceEquals(asset, null)) asset.destroyed = true;
+            cache.Clear();
+        }
+    }
+}

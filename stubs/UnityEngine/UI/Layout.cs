@@ -1,0 +1,36 @@
+// Stand-in for UnityEngine.UI ScrollRect, LayoutGroup, HorizontalOrVerticalLayoutGroup, VerticalLayoutGroup and GraphicRaycaster (headless): settings only, no layout pass.
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class ScrollRect : UIBehaviour
+    {
+        [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
+
+        [SerializeField] private RectTransform m_Content;
+        [SerializeField] private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
+
+        public RectTransform content { get => m_Content; set => m_Content = value; }
+        public ScrollRectEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+    }
+
+    public abstract class LayoutGroup : UIBehaviour
+    {
+        [SerializeField] protected RectOffset m_Padding = new RectOffset();
+
+        public RectOffset padding { get => m_Padding; set => m_Padding = value; }
+    }
+
+    public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
+    {
+        [SerializeField] protected float m_Spacing;
+
+        public float spacing { get => m_Spacing; set => m_Spacing = value; }
+    }
+
+    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+
+    public class GraphicRaycaster : UIBehaviour { }
+}
