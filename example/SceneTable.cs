@@ -17,10 +17,10 @@ public static class SceneTable
             typeof(GiftCodeManager), typeof(FreeCoinRewardUtil), typeof(SyncTime), typeof(AudioManager), typeof(Alphabet)
         });
         EngineHost.DefineScene("Home", new Type[] { typeof(HomeController) });
+        // The first-level walkthrough (MiniStoryGuide) reads its level on Awake: in Unity it sits in the Level_1 prefab, not here.
         EngineHost.DefineScene("Main", new Type[]
         {
-            typeof(MainControlller), typeof(AnimLayer), typeof(MaskLayer),
-            typeof(PreludeGuide), typeof(MiniStoryGuide), typeof(RemoveAdGuide)
+            typeof(MainControlller), typeof(AnimLayer), typeof(MaskLayer), typeof(PreludeGuide), typeof(RemoveAdGuide)
         });
     }
 }

@@ -11,4 +11,9 @@ public class MiniAnimFinish : MonoBehaviour
     {
         gameObject.SetActive(true);
     }
+
+    private void SetActive(AppEvent evt)
+    {
+        OpenObject();
+    }
 }
