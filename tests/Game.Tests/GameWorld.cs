@@ -1,6 +1,8 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -16,9 +18,12 @@ public static class GameWorld
         EngineHost.Reset(Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
         EngineHost.LaunchUrl = launchUrl;
         // A fresh install: the game's statics as a new process has them.
+        Reg.EventDispatcher = new AppEventDispatcher("AppEventDispatcher");
         Reg.IsFirstEnterHomePage = true;
+        Reg.IsShowInterstitialAd = false;
         Reg.isWelcomRewardClaimed = false;
         GameData.LevelProgressInfo = null;
+        ((IDictionary)typeof(GuideManager).GetField("allGuideRecords", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
         SceneTable.Define();
         EngineHost.LoadFirstScene(SceneTable.FirstScene);
         EngineHost.Run(4);

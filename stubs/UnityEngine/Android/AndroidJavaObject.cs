@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.AndroidJavaObject/AndroidJavaClass (headless): the app's Java layer; every call is logged and answers the default,
-// except the launch URL, and billing and gift codes, which answer as the Java layer would when unpaid / offline.
+// except the launch URL, a test's own answers, and billing and gift codes, which answer as the Java layer would when unpaid / offline.
+using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
@@ -7,6 +8,9 @@ namespace UnityEngine
     public class AndroidJavaObject
     {
         readonly string shortName;
+
+        /// <summary>What the Java layer answers to a method, set only by a test's own call; EngineHost.Reset clears it.</summary>
+        public static readonly Dictionary<string, object> TestAnswers = new Dictionary<string, object>();
 
         internal AndroidJavaObject(string className) => shortName = className.Substring(className.LastIndexOf('.') + 1);
 
@@ -27,6 +31,7 @@ namespace UnityEngine
         public T CallStatic<T>(string methodName, params object[] args)
         {
             LogCall(methodName, args);
+            if (TestAnswers.TryGetValue(methodName, out var answer)) return (T)answer;
             if (methodName == "getLaunchURLString" && typeof(T) == typeof(string)) return (T)(object)EngineHost.LaunchUrl;
             return default;
         }

@@ -210,7 +210,7 @@ namespace UnityEngine
 
         internal static void Clear()
         {
-            foreach (var g in objects.ToArray())
+            foreach (var g in objects.ToArray().Reverse())
                 if (g.transform.parentT == null) DestroyNow(g);
             objects.Clear();
             behaviours.Clear();

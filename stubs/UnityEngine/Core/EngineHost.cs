@@ -33,6 +33,7 @@ namespace UnityEngine
             CurrentScene = null;
             QuitRequested = false;
             LaunchUrl = null;
+            AndroidJavaObject.TestAnswers.Clear();
             Time.Reset();
             Input.pressed.Clear();
             Input.down.Clear();

@@ -99,7 +99,7 @@ namespace UnityEngine
             }
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             var pairs = new List<Component>();
-            var root = CopyTree(source, map, pairs);
+            var root = CopyTree(source, map, pairs, source.depth);
             foreach (var c in pairs)
             {
                 CopyFields(c, map[c], map, 0);
@@ -121,9 +121,10 @@ namespace UnityEngine
             return (T)map[original];
         }
 
-        static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map, List<Component> pairs)
+        /// <summary>The copy is a new root: its nesting depth counts from it, as a prefab's from its own root.</summary>
+        static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map, List<Component> pairs, int top)
         {
-            var g = new GameObject(source.name, false, source.placeholder, source.depth) { active = source.active };
+            var g = new GameObject(source.name, false, source.placeholder, Math.Max(0, source.depth - top)) { active = source.active };
             map[source] = g;
             map[source.transform] = g.transform;
             g.transform.CopyFrom(source.transform);
@@ -133,7 +134,7 @@ namespace UnityEngine
                 map[c] = Engine.NewComponent(c.GetType(), g);
                 pairs.Add(c);
             }
-            foreach (var t in source.transform.children) CopyTree(t.go, map, pairs).transform.SetParent(g.transform, false);
+            foreach (var t in source.transform.children) CopyTree(t.go, map, pairs, top).transform.SetParent(g.transform, false);
             return g;
         }
 

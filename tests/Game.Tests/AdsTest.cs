@@ -1,0 +1,220 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Rewarded videos, lucky spin, interstitials, welcome-back reward, cross-promotion. No ad loads here: the tests send the
+/// Java layer's AndroidAdBridge callbacks.
+/// </summary>
+public class AdsTest : IDisposable
+{
+    static AndroidAdBridge Java => AndroidAdBridge.Instance;
+    const BindingFlags Flags = BindingFlags.NonPublic | BindingFlags.Instance;
+    ChapterVO extra;
+
+    public void Dispose()
+    {
+        if (extra != null)
+        {
+            GameData.GetChapters().Remove(extra);
+        }
+    }
+
+    static string TextOf(string name) => Program.Newest(name).GetComponent<Text>().text;
+
+    /// <summary>The Java layer after a video watched to the end.</summary>
+    static void Watched(string viewId)
+    {
+        Java.OnAdRewarded(viewId);
+        Java.OnAdClosed(viewId);
+    }
+
+    static Button Btn(string name) => Program.Newest(name).GetComponent<Button>();
+
+    static readonly int[] Packs = { 5, 20, 30, 40, 50, 70, 100 };
+
+    /// <summary>A returning player's level, entered from Home.</summary>
+    static void EnterLevel(int level)
+    {
+        GameWorld.Start();
+        GameData.MaxPassedLevel = level - 1;
+        GameData.CurrentLevel = level;
+        GameWorld.Do("click playButton", "wait 3");
+    }
+
+    /// <summary>30 levels until Dispose (the sample data has 6; the video gift starts at level 10).</summary>
+    void MoreLevels()
+    {
+        extra = new ChapterVO { Index = 9, StartOrder = 7, EndOrder = 30 };
+        extra.Levels.AddRange(Enumerable.Range(0, 24).Select(i => 1001 + i % 6));
+        GameData.GetChapters().Add(extra);
+    }
+
+    static void ShowLevelClear(int level)
+    {
+        DialogManager.ShowDialog(DialogType.LevelClearDialog, new LevelClearDialogContext(level, "", false, false, null, null));
+        GameWorld.Do("wait 6");
+    }
+
+    [Fact]
+    public void FreeHintButtonGivesVideoCoins()
+    {
+        EnterLevel(5);
+        GameWorld.Do("click MyButton", "wait 1");
+        Assert.NotNull(GameWorld.Find<FreeCoinsDialog>());
+        Assert.False(CPlayerPrefs.GetBool("is_clue_free_coin_show", true));
+        GameWorld.Do("click affirmButton", "wait 1");
+        Assert.True(GameWorld.Logged("UnityPlayerActivity.showToast(Ads Not Ready!)"));
+
+        int coins = CurrencyManager.CoinCount;
+        Java.OnAdFailure("4");
+        Java.OnAdClosed("4");
+        Assert.Null(GameWorld.Find<FreeCoinsClamDialog>());
+        Watched("4");
+        GameWorld.Do("wait 1");
+        Assert.Equal("+30", TextOf("coinText"));
+        GameWorld.Do("click clamButton", "wait 2");
+        Assert.Equal(coins + 30, CurrencyManager.CoinCount);
+        Assert.Null(GameWorld.Find<FreeCoinsClamDialog>());
+    }
+
+    [Fact]
+    public void LevelClearVideoGiftsAndLuckySpin()
+    {
+        EnterLevel(5);
+        MoreLevels();
+        // chapter end: double coins, then on to the next level
+        ShowLevelClear(20);
+        Assert.False(Btn("watchVideoBtn").interactable);
+        Java.OnAdLoaded("3");
+        Assert.True(Btn("watchVideoBtn").interactable);
+        int coins = CurrencyManager.CoinCount;
+        Watched("3");
+        GameWorld.Do("wait 1");
+        Assert.Equal(coins + 32, CurrencyManager.CoinCount);
+        GameWorld.Do("wait 6");
+        Assert.Null(GameWorld.Find<LevelClearDialog>());
+
+        // other levels, by chance: a coin gift (CLAIM) or the lucky spin (SPIN, OPEN); until both were seen
+        for (bool coinGift = false, spin = false; !coinGift || !spin;)
+        {
+            ShowLevelClear(12);
+            bool claim = TextOf("reminderTextInVideoBtn") == "CLAIM";
+            coins = CurrencyManager.CoinCount;
+            if (claim ? coinGift : spin)
+            {
+                GameWorld.Find<LevelClearDialog>().CloseImmediate();
+                continue;
+            }
+            Watched("1");
+            GameWorld.Do(claim ? "wait 4" : "wait 12");
+            coinGift |= claim;
+            spin |= !claim;
+            if (claim)
+            {
+                Assert.Equal(coins + 25, CurrencyManager.CoinCount);
+                Assert.Null(GameWorld.Find<LevelClearDialog>());
+                continue;
+            }
+            // the first spin is free
+            int first = CurrencyManager.CoinCount - coins;
+            Assert.Contains(first, Packs);
+            Assert.False(Btn("spinButton").interactable);
+            GameWorld.Do("send SpinRewardDialog(Clone) OnSpinClicked", "wait 1");
+            Assert.Equal("Ads Not Ready!", TextOf("toastText"));
+            Java.OnAdLoaded("1");
+            Assert.True(Btn("spinButton").interactable);
+            Watched("1");
+            GameWorld.Do("wait 12");
+            int second = CurrencyManager.CoinCount - coins - first;
+            Assert.Contains(second, Packs);
+            Assert.NotEqual(first, second);
+            Assert.DoesNotContain(EngineHost.AllGameObjects(), x => x.name == "spinButton" && x.activeInHierarchy);
+        }
+    }
+
+    [Fact]
+    public void ShopWatchAdGivesCoins()
+    {
+        GameWorld.Start();
+        // the shop prefab's bundle pictures (blank prefabs have empty arrays)
+        var pack = typeof(ShopDialog).GetField("shopPackItemPrefab", Flags).GetValue(Resources.Load<DialogBase>("Dialogs/ShopDialog"));
+        foreach (var name in new[] { "imageSprites", "labelSprites" })
+        {
+            pack.GetType().GetField(name, Flags).SetValue(pack, new Sprite[6]);
+        }
+        GameWorld.Do("click shopButton", "wait 1");
+        Assert.NotNull(GameWorld.Find<ShopDialog>());
+        Assert.False(Btn("watchButton").interactable);
+        GameWorld.Do("send watchAdPrefab(Clone) OnWatchADButtonClick", "wait 1");
+        Assert.Equal("Ads Not Ready", TextOf("toastText"));
+
+        int coins = CurrencyManager.CoinCount;
+        Java.OnAdLoaded("6");
+        Assert.True(Btn("watchButton").interactable);
+        Java.OnAdClosed("6");
+        Assert.Equal(coins, CurrencyManager.CoinCount);
+        Watched("6");
+        Assert.Equal(coins + 25, CurrencyManager.CoinCount);
+    }
+
+    [Fact]
+    public void InterstitialFollowsIntervalAndMultiples()
+    {
+        EnterLevel(5);
+        MoreLevels();
+        // level 12 is due, but no interstitial is loaded: Next only asks for one
+        ShowLevelClear(12);
+        GameWorld.Do("click nextLevelButton", "wait 2");
+        Assert.False(Reg.IsShowInterstitialAd);
+        Assert.Equal(0, CPlayerPrefs.GetInt("last_show_interstial_time"));
+        // every 50th level up to 10, every 3rd up to 30, each up to 100, none after; 60 s apart
+        int[] levels = { 10, 11, 12, 13, 30, 31, 100, 101 };
+        Assert.Equal(new[] { false, false, true, false, true, true, true, false }, levels.Select(UserStrategy.ShouldShowInterstialAd));
+        CPlayerPrefs.RecordInterstialShowTime();
+        Assert.False(UserStrategy.ShouldShowInterstialAd(12));
+    }
+
+    [Fact]
+    public void WelcomeBackRewardOnlyWhenJavaOffersIt()
+    {
+        GameWorld.Start();
+        Assert.True(GameWorld.Logged("UnityPlayerActivity.isShowWelcomReward()"));
+        int coins = CurrencyManager.CoinCount, mark = EngineHost.Log.Count;
+        Java.OnInstantWakeInvoke();
+        GameWorld.Do("wait 2");
+        Assert.Contains("UnityPlayerActivity.isShowWelcomReward()", GameWorld.Since(mark));
+        Assert.Null(GameWorld.Find<FreeCoinsClamDialog>());
+        Assert.False(Reg.isWelcomRewardClaimed);
+        Assert.Equal(coins, CurrencyManager.CoinCount);
+    }
+
+    [Fact]
+    public void CrossPromotionWithoutOffersShowsNothing()
+    {
+        EnterLevel(5);
+        MoreLevels();
+        // as MainControlller.PreLoadFloatVideoAds and PreLoadInHouseAdsInFinal would
+        GameData.CurrentLevel = 23;
+        var floatAd = FloatVideoAd.createObject(null);
+        GameWorld.Do("wait 1");
+        Assert.False(floatAd.activeSelf);
+        GameData.CurrentLevel = 30;
+        var largeImg = new InHouseAdLargeImg();
+        Assert.False(largeImg.preload());
+        Assert.Null(largeImg.adContent);
+        // the dialog prefab's spots for the float ad
+        ((LevelClearDialog)Resources.Load<DialogBase>("Dialogs/LevelClearDialog")).floatVideoAdPositions = new[] { new GameObject("spot") };
+        int mark = EngineHost.Log.Count;
+        DialogManager.ShowDialog(DialogType.LevelClearDialog,
+            new LevelClearDialogContext(30, "", true, false, floatAd.GetComponent<FloatVideoAd>(), largeImg));
+        GameWorld.Do("wait 6");
+        Assert.DoesNotContain("[Exception]", GameWorld.Since(mark));
+        Assert.Null(GameWorld.Find<InHouseAdDialog>());
+        Assert.Empty(Directory.GetFiles(Application.persistentDataPath, "vdad_*"));
+    }
+}

@@ -1,0 +1,173 @@
+using System.Collections;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class GuideTest
+{
+    const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+
+    static void Set(object target, string field, object value)
+    {
+        target.GetType().GetField(field, Private).SetValue(target, value);
+    }
+
+    /// <summary>
+    /// A fresh install; a new process has no event listeners and no guide records before GuideManager.Init.
+    /// </summary>
+    static void Fresh()
+    {
+        Reg.EventDispatcher = new AppEventDispatcher("AppEventDispatcher");
+        ((IDictionary)typeof(GuideManager).GetField("allGuideRecords", Private).GetValue(null)).Clear();
+        Reg.IsShowInterstitialAd = false;
+        GameWorld.Start();
+        GameData.CheckUserGroup();
+    }
+
+    /// <summary>
+    /// What the blank level prefab lacks: its lock (an InputDevice with its trigger) and, on level 1, the dog and the walkthrough.
+    /// </summary>
+    static void LevelPrefab(int order)
+    {
+        var level = Resources.Load<LevelView>("Scenes/Level_" + GameData.GetLevelIdByOrder(order));
+        var device = Child(level, "lock").AddComponent<InputDevice>();
+        device.gameObject.AddComponent<InputDeviceTrigger>();
+        Set(level, "inputDevices", new[] { device });
+        if (order == 1)
+        {
+            var dog = Child(level, "dog");
+            dog.AddComponent<ElementCopier>();
+            dog.AddComponent<SpecialTrigger>();
+            Set(level.gameObject.AddComponent<MiniStoryGuide>(), "inputDevice", device.transform);
+        }
+    }
+
+    static GameObject Child(Component parent, string name)
+    {
+        var child = new GameObject(name);
+        child.transform.SetParent(parent.transform, false);
+        return child;
+    }
+
+    static string Saying()
+    {
+        return GameWorld.Find<SayingDailog>() == null ? null : Program.Newest("messageText").GetComponent<Text>().text;
+    }
+
+    [Fact]
+    public void PreludeTalksAfterTheDoorTriesToOpen()
+    {
+        Fresh();
+        LevelPrefab(1);
+        GameWorld.Do("click playButton", "wait 3");
+
+        Assert.Equal("Hey there, Smarty Pants! Get ready to challenge your brain!", Saying());
+        GameWorld.Do("click myButton", "wait 1");
+        Assert.StartsWith("Let's see how many riddles", Saying());
+        GameWorld.Do("click myButton", "wait 1");
+
+        Assert.Null(Saying());
+        Assert.True(CPlayerPrefs.GetBool("is_guide_anim_shown", false));
+        Assert.Equal(2, GuideManager.GetGuideRecord("prelude").StepId);
+        Assert.Equal(1, GuideManager.GetGuideRecord("mini_story_level").StepId);
+        Assert.DoesNotContain(EngineHost.Log, x => x.StartsWith("[Exception]"));
+    }
+
+    [Fact]
+    public void WalkthroughLeadsToDogAndThenCompletesLevelOne()
+    {
+        Fresh();
+        LevelPrefab(1);
+        GameWorld.Do("click playButton", "wait 3", "click myButton", "wait 1", "click myButton", "wait 1");
+
+        GameWorld.Do("click dog", "wait 1");
+        Assert.Equal("Is \"DOG\" the password?", Saying());
+        GameWorld.Do("click myButton", "wait 1");
+        // AnimLayer's close button does this.
+        AnimLayer.Instance.CurrentElement.DoOnSelfClicked();
+        GameWorld.Do("wait 2");
+        Assert.NotNull(GameWorld.Find<GuideTutorialDialog>());
+        GameWorld.Do("click lock", "wait 1");
+        Assert.Null(GameWorld.Find<GuideTutorialDialog>());
+        Assert.Equal("Let's try DOG.", Saying());
+        GameWorld.Do("click myButton", "wait 1");
+
+        // InputDevicePanel on the right word.
+        Reg.EventDispatcher.DispatchEvent(AppEventType.GameOver, true);
+        GameWorld.Do("wait 2");
+        Assert.Equal(0, GameData.MaxPassedLevel);
+        Assert.StartsWith("Great job!", Saying());
+        GameWorld.Do("click myButton", "wait 2");
+
+        Assert.Equal(8, GuideManager.GetGuideRecord("mini_story_level").StepId);
+        Assert.True(CPlayerPrefs.GetBool("is_all_guides_completed", false));
+        Assert.Equal(1, GameData.MaxPassedLevel);
+        Assert.NotNull(GameWorld.Find<LevelClearDialog>());
+    }
+
+    [Fact]
+    public void WalkthroughSaysGodForTheHelmKeyword()
+    {
+        Fresh();
+        // BridgeChecker keeps the keyword the Java layer gives.
+        CPlayerPrefs.SetString("launcher_keyword", "helm");
+        LevelPrefab(1);
+        GameWorld.Do("click playButton", "wait 3", "click myButton", "wait 1", "click myButton", "wait 1", "click dog", "wait 1");
+
+        Assert.Equal("Is \"GOD\" the password?", Saying());
+    }
+
+    [Fact]
+    public void RemoveAdsGuidePointsAtTheShopOnceAfterAnInterstitial()
+    {
+        Fresh();
+        GameData.Win(1);
+        LevelPrefab(2);
+        // LevelClearDialog sets it once an interstitial has been shown.
+        Reg.IsShowInterstitialAd = true;
+        GameWorld.Do("click playButton", "wait 3");
+
+        Assert.Equal("You can remove ads in the shop", Program.Newest("guideText").GetComponent<Text>().text);
+        // The bundle art that the blank shop prefab lacks.
+        var pack = typeof(ShopDialog).GetField("shopPackItemPrefab", Private).GetValue(Resources.Load<DialogBase>("Dialogs/ShopDialog"));
+        Set(pack, "imageSprites", new Sprite[6]);
+        Set(pack, "labelSprites", new Sprite[3]);
+        GameWorld.Do("click fullScreenBtn", "wait 1");
+        Assert.NotNull(GameWorld.Find<ShopDialog>());
+        Assert.Null(GameWorld.Find<GuideTutorialDialog>());
+        Assert.True(CPlayerPrefs.GetBool("removeAdsGuide", false));
+        Assert.Equal(3, GuideManager.GetGuideRecord("removeAdsGuide").StepId);
+
+        GameWorld.Do("back", "back", "wait 2", "click playButton", "wait 3");
+        Assert.Equal("Main", EngineHost.CurrentScene);
+        Assert.Null(GameWorld.Find<GuideTutorialDialog>());
+        Reg.IsShowInterstitialAd = false;
+    }
+
+    [Fact]
+    public void IdleRingAfter20sAndClueOfferAfter30sExceptUnderADialog()
+    {
+        Fresh();
+        GameData.Win(1);
+        LevelPrefab(2);
+        GameWorld.Do("click playButton", "wait 3");
+        var guide = GameWorld.Find<OperationGuide>();
+        var ring = Resources.Load<Sprite>("ring");
+        // The Main scene's ring art.
+        Set(guide, "ringSprites", new[] { ring });
+        var image = (Image)typeof(OperationGuide).GetField("guideRing", Private).GetValue(guide);
+
+        GameWorld.Do("click pauseButton", "wait 40");
+        Assert.NotEqual(ring, image.sprite);
+        Assert.Null(GameWorld.Find<UseHintDialog>());
+        GameWorld.Do("click continueButton", "wait 21");
+        Assert.Equal(ring, image.sprite);
+        Assert.Null(GameWorld.Find<UseHintDialog>());
+        // The clue rows that the blank HintDialog prefab lacks.
+        var hints = Resources.Load<DialogBase>("Dialogs/HintDialog");
+        Set(hints, "items", new[] { Child(hints, "item").AddComponent<HintItem>() });
+        GameWorld.Do("wait 10", "click confirmButton", "wait 1");
+        Assert.Equal(1, GameData.LevelProgressInfo.useBrainCount);
+    }
+}

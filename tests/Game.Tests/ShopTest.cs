@@ -1,0 +1,189 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class ShopTest
+{
+    private const BindingFlags Fields = BindingFlags.NonPublic | BindingFlags.Instance;
+
+    private class Heard
+    {
+        public readonly List<string> Skus = new List<string>();
+
+        private void On(AppEvent<string> evt)
+        {
+            Skus.Add(evt.Data);
+        }
+    }
+
+    [Fact]
+    public void ShopListsEverySkuWithItsFallbackPrice()
+    {
+        GameWorld.Start();
+        HandShopItemsTheirPrefabParts();
+        GameWorld.Do("click shopButton", "wait 1");
+
+        Assert.Equal(6, Built<ShopPackItem>().Count());
+        var coins = Built<ShopItem>().ToList();
+        Assert.Equal(6, coins.Count);
+        Assert.Single(Built<ShopRemoveItem>()); // the Java layer answers: not ad-free
+        Assert.Single(Built<ShopUnlockAllLeveItem>());
+        // getSkuPrice answers nothing here, so the SkuInfo's own price shows.
+        Assert.Equal("$ 0.99", TextOf(coins[0], "priceText"));
+        Assert.Equal("10% EXTRA", TextOf(coins[1], "extraText"));
+        Assert.DoesNotContain(EngineHost.Log, x => x.StartsWith("[Exception]"));
+    }
+
+    [Fact]
+    public void UnpaidBuyEndsLoadingAndChangesNoCoins()
+    {
+        GameWorld.Start();
+        HandShopItemsTheirPrefabParts();
+        GameWorld.Do("click shopButton", "wait 1");
+        int coins = CurrencyManager.CoinCount;
+        var failed = Listen(AppEventType.PaymentFailed);
+
+        GameWorld.Do("click buyButton", "wait 2"); // the last coin pack
+
+        Assert.True(GameWorld.Logged("UnityPlayerActivity.buyCoins(coin_50)"));
+        Assert.Equal(new[] { "coin_50" }, failed.Skus);
+        Assert.Null(GameWorld.Find<LoadingDialog>());
+        Assert.Null(GameWorld.Find<AddCoinsAnimate>());
+        Assert.Equal(coins, CurrencyManager.CoinCount);
+    }
+
+    [Fact]
+    public void PaidBuyGrantsTheUnitAndUnlockAllHidesItsItem()
+    {
+        GameWorld.Start();
+        HandShopItemsTheirPrefabParts();
+        GameWorld.Do("click shopButton", "wait 1");
+        int coins = CurrencyManager.CoinCount, hints = CurrencyManager.HintCount, bombs = CurrencyManager.BombCount;
+        var succeeded = Listen(AppEventType.PaymentSucceed);
+
+        PayFor(Built<ShopPackItem>().First(), "buyButton", "beginner_bundle");
+        Assert.NotNull(GameWorld.Find<AddCoinsAnimate>());
+        GameWorld.Do("wait 2");
+        Assert.Equal(coins + 500, CurrencyManager.CoinCount);
+        Assert.Equal(hints + 3, CurrencyManager.HintCount);
+        Assert.Equal(bombs + 3, CurrencyManager.BombCount);
+
+        PayFor(Built<ShopUnlockAllLeveItem>().Single(), "buyButton", "unlock_all_levels");
+        GameWorld.Do("wait 2");
+        Assert.True(UserStrategy.IsUnlockAllLevelsEnable());
+        Assert.Equal(coins + 500, CurrencyManager.CoinCount);
+        Assert.Equal(new[] { "beginner_bundle", "unlock_all_levels" }, succeeded.Skus);
+
+        GameWorld.Do("click closeButton", "wait 1", "click shopButton", "wait 1");
+        Assert.Empty(Built<ShopUnlockAllLeveItem>());
+    }
+
+    [Fact]
+    public void SpecialOfferShowsCountsDownAndGoesOnceBought()
+    {
+        GameWorld.Start();
+        IapStrategy.AddVideoAdWactchCnt(); // as VideoController does after a rewarded video
+        EnterLevelWithItsLock();
+
+        var dialog = GameWorld.Find<IAPGuideDialog>();
+        Assert.NotNull(dialog);
+        Assert.Equal("4.99$", TextOf(dialog, "priceText"));
+        Assert.Equal("50%", TextOf(dialog, "offText"));
+        Assert.Matches(@"^4[78]:\d\d:\d\d$", TextOf(dialog, "timeText"));
+        Assert.InRange(IapStrategy.GetIAPGuideEndTime() - TimeUtil.GetCurentUnixTimeStamp(), 172790, 172800);
+        var entry = Program.Newest("specialOfferEntry");
+        entry.AddComponent<FloatIAPGuideButton>(); // what the HUD prefab's entry carries
+        GameWorld.Do("wait 1");
+        Assert.Equal("50%", TextOf(entry.GetComponent<FloatIAPGuideButton>(), "offText"));
+        int coins = CurrencyManager.CoinCount, hints = CurrencyManager.HintCount;
+
+        PayFor(dialog, "continueButton", "special_offer");
+        GameWorld.Do("wait 2");
+
+        Assert.Equal(coins + 2600, CurrencyManager.CoinCount);
+        Assert.Equal(hints + 10, CurrencyManager.HintCount);
+        Assert.Null(GameWorld.Find<IAPGuideDialog>());
+        Assert.False(entry.activeSelf);
+        Assert.False(IapStrategy.IsInIAPGuideShowTime());
+    }
+
+    [Fact]
+    public void HomeOfferEntryOpensTheOfferAndHidesWhenTimeRunsOut()
+    {
+        GameWorld.Start();
+        IapStrategy.AddVideoAdWactchCnt();
+        EnterLevelWithItsLock();
+        GameWorld.Do("back", "wait 1", "back", "wait 3");
+        Assert.Equal("Home", EngineHost.CurrentScene);
+        var entry = Program.Newest("specialOffEntry");
+        entry.AddComponent<FloatIAPGuideButton>(); // what the Home scene's entry carries
+
+        GameWorld.Do("wait 1", "click btn", "wait 1");
+        Assert.NotNull(GameWorld.Find<IAPGuideDialog>());
+        Assert.Matches(@"^4[78]:\d\d:\d\d$", TextOf(entry.GetComponent<FloatIAPGuideButton>(), "timeText"));
+
+        // Two days pass on the device clock.
+        CPlayerPrefs.SetInt(IapStrategy.KEY_IAP_GUIDE_END_TIME, TimeUtil.GetCurentUnixTimeStamp() - 1);
+        GameWorld.Do("wait 1");
+        Assert.False(entry.activeSelf);
+    }
+
+    private static IEnumerable<T> Built<T>() where T : MonoBehaviour
+    {
+        return EngineHost.AllGameObjects().Where(x => x.activeInHierarchy).SelectMany(x => x.GetComponents<T>())
+            .Where(x => x.GetType().GetProperty("SkuInfo").GetValue(x) != null);
+    }
+
+    /// <summary>
+    /// The pay button as the prefab wires it, then the Java layer's paid answer before its unpaid one comes.
+    /// </summary>
+    private static void PayFor(Component owner, string button, string sku)
+    {
+        owner.GetComponentsInChildren<Button>().First(x => x.name == button).onClick.Invoke();
+        GameObject.Find("PaymentController").SendMessage("PaymentSuccess", sku, SendMessageOptions.RequireReceiver);
+    }
+
+    private static Heard Listen(AppEventType type)
+    {
+        var heard = new Heard();
+        Reg.EventDispatcher.AddEventListener(type, "On", heard);
+        return heard;
+    }
+
+    private static string TextOf(Component owner, string name)
+    {
+        return owner.GetComponentsInChildren<Text>().First(x => x.name == name).text;
+    }
+
+    /// <summary>
+    /// What the item prefabs hold and blank ones lack: MyTransform is the item's own, and the pack item's sprite lists.
+    /// </summary>
+    private static void HandShopItemsTheirPrefabParts()
+    {
+        var shop = Resources.Load<DialogBase>("Dialogs/ShopDialog");
+        var pack = typeof(ShopDialog).GetField("shopPackItemPrefab", Fields).GetValue(shop);
+        typeof(ShopPackItem).GetField("imageSprites", Fields).SetValue(pack, new Sprite[6]);
+        typeof(ShopPackItem).GetField("labelSprites", Fields).SetValue(pack, new Sprite[3]);
+        foreach (var name in new[] { "itemPrefab", "shopPackItemPrefab", "shopRemoveItemPrefab", "unlockAllLevelItemPrefab" })
+        {
+            var item = (Component)typeof(ShopDialog).GetField(name, Fields).GetValue(shop);
+            item.GetType().GetField("MyTransform").SetValue(item, item.transform);
+        }
+    }
+
+    /// <summary>
+    /// Plays the first level, its prefab holding the lock (InputDevice) a blank prefab lacks.
+    /// </summary>
+    private static void EnterLevelWithItsLock()
+    {
+        GameData.CheckUserGroup(false);
+        var level = Resources.Load<LevelView>("Scenes/Level_" + GameData.LevelProgressInfo.levelId);
+        var device = new GameObject("InputDevice").AddComponent<InputDevice>();
+        device.transform.SetParent(level.transform, false);
+        typeof(LevelView).GetField("inputDevices", Fields).SetValue(level, new[] { device });
+        GameWorld.Do("click playButton", "wait 3");
+    }
+}
