@@ -184,13 +184,19 @@ public class AdsTest : IDisposable
     {
         GameWorld.Start();
         Assert.True(GameWorld.Logged("UnityPlayerActivity.isShowWelcomReward()"));
-        int coins = CurrencyManager.CoinCount, mark = EngineHost.Log.Count;
-        Java.OnInstantWakeInvoke();
-        GameWorld.Do("wait 2");
-        Assert.Contains("UnityPlayerActivity.isShowWelcomReward()", GameWorld.Since(mark));
         Assert.Null(GameWorld.Find<FreeCoinsClamDialog>());
-        Assert.False(Reg.isWelcomRewardClaimed);
-        Assert.Equal(coins, CurrencyManager.CoinCount);
+        // the Java layer offers it when the app wakes
+        AndroidJavaObject.TestAnswers["isShowWelcomReward"] = true;
+        int coins = CurrencyManager.CoinCount;
+        Java.OnInstantWakeInvoke();
+        GameWorld.Do("wait 1");
+        Assert.True(Reg.isWelcomRewardClaimed);
+        Assert.Equal("+100", TextOf("coinText"));
+        GameWorld.Do("click clamButton", "wait 2");
+        Assert.Equal(coins + 100, CurrencyManager.CoinCount);
+        Java.OnInstantWakeInvoke();
+        GameWorld.Do("wait 1");
+        Assert.Null(GameWorld.Find<FreeCoinsClamDialog>());
     }
 
     [Fact]

@@ -5,37 +5,12 @@ using Xunit;
 
 public class ConfigTest
 {
-    /// <summary>
-    /// The Java layer's answers a test gives: remote config, A/B group, keyword, behaviour-log switch, remote keys.
-    /// Every call still goes through AndroidAPI to the Android-bridge stand-in, which logs it.
-    /// </summary>
-    class JavaAnswers : AndroidAPI, IPlatformAPI
-    {
-        public string Config, Group, Keyword;
-        public bool BehaviorLog;
-        public Dictionary<string, int> Remote = new Dictionary<string, int>();
-
-        public JavaAnswers() { Initialize(); }
-        public new string GetConfigString(bool force) { base.GetConfigString(force); return Config; }
-        public new string GetTestUserGroup(string testId) { base.GetTestUserGroup(testId); return Group; }
-        public new string GetUserKeyword() { base.GetUserKeyword(); return Keyword; }
-        public new bool IsUserBehaviorLogEnable() { base.IsUserBehaviorLogEnable(); return BehaviorLog; }
-        public new bool IsFucEnableByRemoteKey(string key) => Remote.GetValueOrDefault(key) != 0;
-        public new int GetValueByRemoteKey(string key, int defaultValue) => Remote.GetValueOrDefault(key, defaultValue);
-    }
-
-    // GameWorld.Start, with the event listeners and UserBehaviour's counters as a fresh process has them.
-    static void Start()
-    {
-        Reg.EventDispatcher = new AppEventDispatcher("AppEventDispatcher");
-        UserBehaviour.Instance.Reset();
-        GameWorld.Start();
-    }
+    static Dictionary<string, object> Java => AndroidJavaObject.TestAnswers;
 
     [Fact]
     public void RemoteConfigChangesCoinsPricesAdsAndRewards()
     {
-        Start();
+        GameWorld.Start();
         CPlayerPrefs.RecordInterstialShowTime();
         // CurrencyManager's first touch (once a process) takes its first coins from here.
         Assert.Equal(150, ConfigController.GetInitCoinCount());
@@ -46,10 +21,10 @@ public class ConfigTest
         Assert.Equal(2, UserStrategy.GetChapterRewardMultiple());
         Assert.Equal(16, UserStrategy.GetChapterClearRewardCount());
 
-        Reg.PlatformAPI = new JavaAnswers { Config = "{\"coin\":{\"init\":500,\"hint\":90}," +
+        Java["getConfigString"] = "{\"coin\":{\"init\":500,\"hint\":90}," +
             "\"interstial\":{\"interval_enable\":0,\"interval\":5,\"multiple\":[{\"level\":100,\"times\":4}]}," +
             "\"levelReward\":{\"watch_ad_bonus\":40,\"chapter_multiple\":4},\"chapter\":{\"clear_reward\":33}," +
-            "\"video_reward\":{\"max_value\":50,\"step\":5,\"min_value\":20}}" };
+            "\"video_reward\":{\"max_value\":50,\"step\":5,\"min_value\":20}}";
         Assert.Equal(500, ConfigController.GetInitCoinCount());
         Assert.Equal(90, ConfigController.GetHintCoinCount());
         Assert.True(UserStrategy.ShouldShowInterstialAd(8));
@@ -67,21 +42,18 @@ public class ConfigTest
     [Fact]
     public void TestUserGroupPicksTheChapterSet()
     {
-        Start();
+        GameWorld.Start();
         GameWorld.Do("click playButton", "wait 3");
         Assert.True(GameWorld.Logged("AnalyticsHelper.getTestUserGroup(134)"));
         var seen = new List<string> { Sets() };
-        var api = Reg.PlatformAPI;
-        var java = new JavaAnswers();
-        Reg.PlatformAPI = java;
         foreach (var group in new[] { "B", "C", "D", "E", "F" })
         {
-            java.Group = group;
+            Java["getTestUserGroup"] = group;
             GameData.CheckUserGroup();
             seen.Add(Sets());
         }
         Assert.Equal(new[] { "2:1002:1", "3:1002:2", "1:1002:1", "2:1003:1", "2:1002:2", "2:1002:1" }, seen);
-        Reg.PlatformAPI = api;
+        Java.Remove("getTestUserGroup");
         GameData.CheckUserGroup();
         Assert.Equal("2:1002:1", Sets());
     }
@@ -95,14 +67,14 @@ public class ConfigTest
     [Fact]
     public void LauncherKeywordIsKeptForTheFirstLevel()
     {
-        Start();
+        GameWorld.Start();
         Assert.True(GameWorld.Logged("UnityPlayerActivity.getUserKeyword()"));
         Assert.False(CPlayerPrefs.HasKey("launcher_keyword"));
         Assert.Equal("", UserStrategy.GetUserKeyword());
 
-        Reg.PlatformAPI = new JavaAnswers { Keyword = "Helm" };
+        Java["getUserKeyword"] = "Helm";
         BridgeChecker.Check();
-        Reg.PlatformAPI = new JavaAnswers();
+        Java.Remove("getUserKeyword");
         Assert.Equal("Helm", UserStrategy.GetUserKeyword());
         GameObject.Find("AndroidAdBridge").SendMessage("OnKeywordCallback", "helm", SendMessageOptions.RequireReceiver);
         // What the level-1 walkthrough reads (GuideTest: "helm" makes its answer GOD).
@@ -112,12 +84,12 @@ public class ConfigTest
     [Fact]
     public void AnalyticsReachTheJavaLayer()
     {
-        Start();
+        GameWorld.Start();
         GameWorld.Do("click settingsButton", "wait 1", "back", "wait 1");
         Assert.True(GameWorld.Logged("AnalyticsHelper.sendEvents(settingDialog, show, )"));
         Assert.False(GameWorld.Logged("FirebaseAnalyticsHelper.sendEvent("));
 
-        Reg.PlatformAPI = new JavaAnswers { BehaviorLog = true };
+        Java["isUserBehaviorLogEnable"] = true;
         GameWorld.Do("click settingsButton", "wait 1", "back", "wait 1");
         string info = $"1@{CurrencyManager.CoinCount}@{CurrencyManager.HintCount}@{CurrencyManager.BombCount}";
         Assert.True(GameWorld.Logged("FirebaseAnalyticsHelper.sendEvent(Home_head_setting, {\"info\":\"" + info + "\"})"));
@@ -130,25 +102,27 @@ public class ConfigTest
     }
 
     [Fact]
-    public void RemoteAnalyticsFiresOnceAtRemoteThresholds()
+    public void RemoteAnalyticsFiresOnceAtItsThreshold()
     {
-        Start();
+        // Off Android, AndroidAPI never asks the Java layer for remote keys: the game's defaults rule (30 videos, Facebook off).
+        GameWorld.Start();
         Assert.Equal(1, CPlayerPrefs.GetInt("login_daynum", 0));
-        Reg.PlatformAPI = new JavaAnswers { Remote = { ["evt_fb_rv1_on"] = 1, ["evt_fb_rv1"] = 1, ["evt_aw_rv1"] = 2 } };
-        for (int i = 0; i < 3; i++)
+        const string sent = "FirebaseAnalyticsHelper.sendEvent(reward_video_30, {\"info\":\"1@";
+        for (int i = 1; i <= 31; i++)
         {
             VideoController.Instance.TryLookVideo(VideoController.shopad);
+            Assert.Equal(i < 30 ? 0 : 1, EngineHost.Log.Count(x => x.Contains(sent)));
         }
-        Assert.Single(EngineHost.Log, x => x.EndsWith("UnityPlayerActivity.logEvent(fb_mobile_content_view)"));
-        Assert.Single(EngineHost.Log, x => x.Contains("FirebaseAnalyticsHelper.sendEvent(reward_video_2, {\"info\":\"1@"));
-        Assert.True(CPlayerPrefs.GetBool("fb_rv1_1", false) && CPlayerPrefs.GetBool("adw_rv1_2", false));
-        Assert.Equal(3, CPlayerPrefs.GetInt("free_coins_video_cnt_new", 0));
+        Assert.False(GameWorld.Logged("UnityPlayerActivity.logEvent("));
+        Assert.True(CPlayerPrefs.GetBool("adw_rv1_30", false));
+        Assert.Equal(31, CPlayerPrefs.GetInt("free_coins_video_cnt_new", 0));
     }
 
     [Fact]
     public void UserStatusIsRecordedOnPauseAndQuit()
     {
-        Start();
+        GameWorld.Start();
+        UserBehaviour.Instance.Reset(); // a fresh process's counters
         GameWorld.Do("click playButton", "wait 3");
         // What GameHUD does once the brain clue is paid for.
         Reg.EventDispatcher.DispatchEvent(AppEventType.ClickBrain, true);

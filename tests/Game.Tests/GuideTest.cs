@@ -18,9 +18,7 @@ public class GuideTest
     /// </summary>
     static void Fresh()
     {
-        Reg.EventDispatcher = new AppEventDispatcher("AppEventDispatcher");
         ((IDictionary)typeof(GuideManager).GetField("allGuideRecords", Private).GetValue(null)).Clear();
-        Reg.IsShowInterstitialAd = false;
         GameWorld.Start();
         GameData.CheckUserGroup();
     }
@@ -142,7 +140,6 @@ public class GuideTest
         GameWorld.Do("back", "back", "wait 2", "click playButton", "wait 3");
         Assert.Equal("Main", EngineHost.CurrentScene);
         Assert.Null(GameWorld.Find<GuideTutorialDialog>());
-        Reg.IsShowInterstitialAd = false;
     }
 
     [Fact]
