@@ -122,7 +122,6 @@ public class ConfigTest
     public void UserStatusIsRecordedOnPauseAndQuit()
     {
         GameWorld.Start();
-        UserBehaviour.Instance.Reset(); // a fresh process's counters
         GameWorld.Do("click playButton", "wait 3");
         // What GameHUD does once the brain clue is paid for.
         Reg.EventDispatcher.DispatchEvent(AppEventType.ClickBrain, true);

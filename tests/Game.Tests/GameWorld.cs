@@ -23,10 +23,25 @@ public static class GameWorld
         Reg.IsShowInterstitialAd = false;
         Reg.isWelcomRewardClaimed = false;
         GameData.LevelProgressInfo = null;
-        ((IDictionary)typeof(GuideManager).GetField("allGuideRecords", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+        Static(typeof(GameData), "isFirstCheck").SetValue(null, true);
+        Static(typeof(GameOptions), "instance").SetValue(null, null);
+        Static(typeof(UserBehaviour), "instance").SetValue(null, null);
+        ((IDictionary)Static(typeof(GuideManager), "allGuideRecords").GetValue(null)).Clear();
+        if (Reg.PlatformAPI != null)
+        {
+            // The wallet as CurrencyManager's static constructor reads it once a process.
+            typeof(CurrencyManager).GetProperty("CoinCount").SetValue(null, ConfigController.GetInitCoinCount());
+            typeof(CurrencyManager).GetProperty("HintCount").SetValue(null, 0);
+            typeof(CurrencyManager).GetProperty("BombCount").SetValue(null, 5);
+        }
         SceneTable.Define();
         EngineHost.LoadFirstScene(SceneTable.FirstScene);
         EngineHost.Run(4);
+    }
+
+    private static FieldInfo Static(Type type, string name)
+    {
+        return type.GetField(name, BindingFlags.NonPublic | BindingFlags.Static);
     }
 
     public static void Do(params string[] commands)

@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -13,12 +12,8 @@ public class GuideTest
         target.GetType().GetField(field, Private).SetValue(target, value);
     }
 
-    /// <summary>
-    /// A fresh install; a new process has no event listeners and no guide records before GuideManager.Init.
-    /// </summary>
     static void Fresh()
     {
-        ((IDictionary)typeof(GuideManager).GetField("allGuideRecords", Private).GetValue(null)).Clear();
         GameWorld.Start();
         GameData.CheckUserGroup();
     }

@@ -28,10 +28,6 @@ public class PlayTest
         CPlayerPrefs.SetInt("max_passed_level", passed);
         CPlayerPrefs.SetInt("current_level", passed + 1);
         GameData.Init();
-        // The game's statics as a fresh process has them.
-        UserBehaviour.Instance.Reset();
-        typeof(CurrencyManager).GetProperty("CoinCount").SetValue(null, CPlayerPrefs.GetInt("user_coin_count", ConfigController.GetInitCoinCount()));
-        typeof(CurrencyManager).GetProperty("HintCount").SetValue(null, CPlayerPrefs.GetInt("user_free_hint_count", 0));
 
         var panel = Resources.Load<InputDevicePanel>("Prefabs/InputDevicePanel");
         Set(panel.GetComponentInChildren<OperatingZone>().letterBoxPrefab, "stateBgSprites", new[] { new ButtonStateSprites(), new ButtonStateSprites() });
@@ -176,6 +172,8 @@ public class PlayTest
         Assert.All("DOG", x => Assert.Contains(x, saved.Letters));
         Assert.Equal(4, All<LetterBox>().Count(x => x.LetterInfo?.state == ColorState.GRAY));
         Assert.Equal(4, CurrencyManager.GetFreeBombCount());
+        CurrencyManager.AddBombs(3); // a bundle's bombs, on top of those left
+        Assert.Equal(7, CurrencyManager.GetFreeBombCount());
 
         CPlayerPrefs.SetInt("user_free_bomb_count", 0);
         CurrencyManager.SubCoins(CurrencyManager.CoinCount - 70);

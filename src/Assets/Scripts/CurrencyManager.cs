@@ -59,6 +59,7 @@ public static class CurrencyManager
     public static void Subfreecount()
     {
         var bombCount = GetFreeBombCount();
+        BombCount = bombCount - 1;
         CPlayerPrefs.SetInt("user_free_bomb_count", bombCount - 1);
         Reg.EventDispatcher.DispatchEvent(AppEventType.ChangeFreeBomb);
     }
