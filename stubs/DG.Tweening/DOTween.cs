@@ -16,11 +16,9 @@ namespace DG.Tweening
     public delegate void TweenCallback();
 
     /// <summary>Accepted but not applied: values move linearly headless.</summary>
-    public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InQuart, OutQuart, InOutCubic, InBounce, OutBack, OutElastic }
-    public enum LoopType { Restart, Yoyo }
+    public enum Ease { Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InQuart, OutQuart, InOutCubic, InBounce, OutBack, OutElastic }
     public enum RotateMode { Fast }
     public enum PathType { Linear }
-    public enum PathMode { Full3D }
 
     public abstract class Tween
     {
@@ -28,7 +26,6 @@ namespace DG.Tweening
         internal object target;
         internal float duration, delay, elapsedDelay, local;
         internal int loops = 1, loopIndex, version;
-        internal LoopType loopType;
         internal bool active = true, playing = true, autoKill = true, independent, delayDone, ended, sequenced;
         internal TweenCallback onComplete, onRewind;
 
@@ -41,12 +38,6 @@ namespace DG.Tweening
         /// <summary>Plays one loop's timeline from local position `from` to `to`.</summary>
         internal abstract void Run(float from, float to, bool forward, bool fire);
 
-        void Segment(float from, float to, bool forward, bool fire)
-        {
-            if (loopType == LoopType.Yoyo && (loopIndex & 1) == 1) Run(duration - from, duration - to, !forward, fire);
-            else Run(from, to, forward, fire);
-        }
-
         /// <summary>Moves the playhead `delta` seconds across loops; true when it reaches the end (forward) or the start (backward).</summary>
         internal bool Move(float delta, bool forward, bool fire)
         {
@@ -58,7 +49,7 @@ namespace DG.Tweening
             {
                 bool reach = forward ? delta >= d - local : delta >= local;
                 float to = reach ? (forward ? d : 0) : local + (forward ? delta : -delta);
-                Segment(local, to, forward, fire);
+                Run(local, to, forward, fire);
                 if (v != version) return false;
                 delta -= Math.Abs(to - local);
                 local = to;
@@ -67,13 +58,13 @@ namespace DG.Tweening
                 {
                     if (loops >= 0 && loopIndex >= loops - 1) return ended = true;
                     loopIndex++; local = 0;
-                    if (loopType == LoopType.Restart) Run(d, 0, false, false);
+                    Run(d, 0, false, false);
                 }
                 else
                 {
                     if (loopIndex == 0) return true;
                     loopIndex--; local = d;
-                    if (loopType == LoopType.Restart) Run(0, d, true, false);
+                    Run(0, d, true, false);
                 }
                 if (delta <= 0 || d <= 0) return false;
             }
@@ -117,15 +108,13 @@ namespace DG.Tweening
             if (this is Sequence s) s.KillChildren();
         }
 
-        internal void DoRestart(bool includeDelay, float changeDelayTo)
+        internal void DoRestart()
         {
             if (!active) return;
             version++;
-            float visual = loopType == LoopType.Yoyo && (loopIndex & 1) == 1 ? duration - local : local;
-            if (visual > 0 || ended) Run(visual, 0, false, false);
+            if (local > 0 || ended) Run(local, 0, false, false);
             loopIndex = 0; local = 0; ended = isBackwards = false; playing = true;
-            if (changeDelayTo >= 0) delay = changeDelayTo;
-            delayDone = !includeDelay; elapsedDelay = 0;
+            delayDone = false; elapsedDelay = 0;
         }
     }
 
@@ -210,26 +199,26 @@ namespace DG.Tweening
         public static Tweener To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration) =>
             Tweener.Make(null, () => getter(), v => setter(v), endValue, duration, (a, b, k) => (int)Math.Round(a + (b - a) * (double)k));
 
-        public static int KillAll(bool complete = false)
+        public static int KillAll()
         {
             int n = 0;
             foreach (var t in tweens.ToArray())
             {
                 if (!t.active || t.sequenced) continue;
-                t.DoKill(complete);
+                t.DoKill(false);
                 n++;
             }
             tweens.RemoveAll(t => !t.active);
             return n;
         }
 
-        internal static int Kill(object target, bool complete)
+        internal static int Kill(object target)
         {
             int n = 0;
             foreach (var t in tweens.ToArray())
             {
                 if (!t.active || t.sequenced || !ReferenceEquals(t.target, target)) continue;
-                t.DoKill(complete);
+                t.DoKill(false);
                 n++;
             }
             return n;

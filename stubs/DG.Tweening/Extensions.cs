@@ -17,12 +17,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
-        {
-            if (t != null && !t.sequenced) t.loopType = loopType;
-            return t.SetLoops(loops);
-        }
-
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
         {
             if (t != null) t.independent = isIndependentUpdate;
@@ -92,6 +86,6 @@ namespace DG.Tweening
             t.playing = !t.AtStart;
         }
 
-        public static void Restart(this Tween t, bool includeDelay = true, float changeDelayTo = -1) => t?.DoRestart(includeDelay, changeDelayTo);
+        public static void Restart(this Tween t) => t?.DoRestart();
     }
 }

@@ -20,26 +20,26 @@ namespace DG.Tweening
         public static Tweener DOScale(this Transform target, float endValue, float duration) =>
             target.DOScale(new Vector3(endValue, endValue, endValue), duration);
 
-        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false) =>
+        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration) =>
             Tweener.Make(target, () => target.position, v => target.position = v, endValue, duration, Vector3.Lerp);
 
-        public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false) =>
+        public static Tweener DOMoveY(this Transform target, float endValue, float duration) =>
             Tweener.Make(target, () => target.position.y, v => { var p = target.position; p.y = v; target.position = p; }, endValue, duration, Lerp);
 
-        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false) =>
+        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration) =>
             Tweener.Make(target, () => target.localPosition.x, v => { var p = target.localPosition; p.x = v; target.localPosition = p; }, endValue, duration, Lerp);
 
-        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false) =>
+        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration) =>
             Tweener.Make(target, () => target.localPosition.y, v => { var p = target.localPosition; p.y = v; target.localPosition = p; }, endValue, duration, Lerp);
 
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) =>
             Tweener.Make(target, () => target.eulerAngles, v => target.eulerAngles = v, endValue, duration, Turn);
 
-        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) =>
+        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration) =>
             Tweener.Make(target, () => target.localEulerAngles, v => target.localEulerAngles = v, endValue, duration, Turn);
 
         /// <summary>Adds its share of `byValue` on every update, so it blends with other rotations of the same target.</summary>
-        public static Tweener DOBlendableLocalRotateBy(this Transform target, Vector3 byValue, float duration, RotateMode mode = RotateMode.Fast) =>
+        public static Tweener DOBlendableLocalRotateBy(this Transform target, Vector3 byValue, float duration) =>
             Tweener.Custom(target, duration, () =>
             {
                 float done = 0;
@@ -47,8 +47,7 @@ namespace DG.Tweening
             });
 
         /// <summary>A linear path from the current position through the waypoints, at constant speed.</summary>
-        public static Tweener DOPath(this Transform target, Vector3[] path, float duration, PathType pathType = PathType.Linear,
-            PathMode pathMode = PathMode.Full3D, int resolution = 10, Color? gizmoColor = null) =>
+        public static Tweener DOPath(this Transform target, Vector3[] path, float duration, PathType pathType = PathType.Linear) =>
             Tweener.Custom(target, duration, () =>
             {
                 var points = new List<Vector3> { target.position };
@@ -68,18 +67,18 @@ namespace DG.Tweening
 
         /// <summary>Shakes around the start position (a fading oscillation, not random) and ends there.</summary>
         public static Tweener DOShakePosition(this Transform target, float duration, float strength = 1, int vibrato = 10,
-            float randomness = 90, bool snapping = false, bool fadeOut = true) =>
+            float randomness = 90, bool snapping = false) =>
             Tweener.Custom(target, duration, () =>
             {
                 var start = target.position;
                 return k =>
                 {
-                    float amplitude = k >= 1 ? 0 : strength * (fadeOut ? 1 - k : 1), angle = k * vibrato * 2 * MathF.PI;
+                    float amplitude = k >= 1 ? 0 : strength * (1 - k), angle = k * vibrato * 2 * MathF.PI;
                     target.position = start + new Vector3(MathF.Sin(angle), MathF.Cos(angle), 0) * amplitude;
                 };
             });
 
-        public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
+        public static int DOKill(this Component target) => DOTween.Kill(target);
     }
 
     public static class DOTweenModuleUI
@@ -90,10 +89,10 @@ namespace DG.Tweening
         public static Tweener DOFade(this Graphic target, float endValue, float duration) =>
             Tweener.Make(target, () => target.color.a, v => { var c = target.color; c.a = v; target.color = c; }, endValue, duration, ShortcutExtensions.Lerp);
 
-        public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false) =>
+        public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration) =>
             Tweener.Make(target, () => target.anchoredPosition.x, v => { var p = target.anchoredPosition; p.x = v; target.anchoredPosition = p; }, endValue, duration, ShortcutExtensions.Lerp);
 
-        public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration, bool snapping = false) =>
+        public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration) =>
             Tweener.Make(target, () => target.anchoredPosition.y, v => { var p = target.anchoredPosition; p.y = v; target.anchoredPosition = p; }, endValue, duration, ShortcutExtensions.Lerp);
     }
 }

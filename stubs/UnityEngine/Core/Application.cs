@@ -17,9 +17,7 @@ namespace UnityEngine
     {
         internal static double now, unscaledNow;
 
-        public static float time => (float)now;
         public static float deltaTime { get; private set; }
-        public static float unscaledTime => (float)unscaledNow;
         public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup => (float)unscaledNow;
         public static int frameCount { get; private set; }
@@ -66,7 +64,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => EngineHost.Write("[Log] " + message);
-        public static void LogWarning(object message) => EngineHost.Write("[Warning] " + message);
         public static void LogError(object message) => EngineHost.Write("[Error] " + message);
         public static void LogException(Exception exception) => EngineHost.Write("[Exception] " + exception);
     }

@@ -12,10 +12,8 @@ namespace UnityEngine
         public override string name { get => go?.name; set { if (go != null) go.name = value; } }
 
         public T GetComponent<T>() => go.GetComponent<T>();
-        public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
+        public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
 
         public void SendMessage(string methodName, SendMessageOptions options) => Engine.Send(go, methodName, new object[0], options, false);
         public void BroadcastMessage(string methodName, SendMessageOptions options) => go.BroadcastMessage(methodName, options);

@@ -16,7 +16,7 @@ namespace UnityEngine
         public static string LaunchUrl { get; set; }
         public static bool QuitRequested { get; private set; }
         public static string CurrentScene { get; private set; }
-        public static string ResourcesRoot { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
+        public static string ResourcesRoot { get; } = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         /// <summary>roots: one placeholder GameObject per type, named after it, carrying it; kept: the same, kept with DontDestroyOnLoad.</summary>
         public static void DefineScene(string name, Type[] roots, Type[] kept = null) => scenes[name] = (roots ?? new Type[0], kept ?? new Type[0]);
@@ -96,10 +96,8 @@ namespace UnityEngine
                 var (name, op) = pendingScenes[0];
                 pendingScenes.RemoveAt(0);
                 BuildScene(name);
-                op.progress = 1f;
                 op.isDone = true;
             }
-            if (pendingScenes.Count > 0) pendingScenes[0].op.progress = 0.9f;
         }
 
         /// <summary>Destroys the scene's objects (not those kept by DontDestroyOnLoad), then makes the named scene's roots:

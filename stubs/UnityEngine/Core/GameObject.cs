@@ -62,26 +62,18 @@ namespace UnityEngine
             return all.Length > 0 ? all[0] : default;
         }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        public T[] GetComponentsInChildren<T>()
         {
             var list = new List<T>();
-            Collect(this, includeInactive, list);
+            Collect(this, list);
             return list.ToArray();
         }
 
-        static void Collect<T>(GameObject g, bool includeInactive, List<T> list)
+        static void Collect<T>(GameObject g, List<T> list)
         {
-            if (!includeInactive && !g.activeInHierarchy) return;
+            if (!g.activeInHierarchy) return;
             list.AddRange(g.GetComponents<T>());
-            foreach (var t in g.own.children) Collect(t.go, includeInactive, list);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            for (var t = own; t != null; t = t.parentT)
-                foreach (var c in t.go.components)
-                    if (c is T found) return found;
-            return default;
+            foreach (var t in g.own.children) Collect(t.go, list);
         }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));

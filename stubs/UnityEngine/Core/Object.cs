@@ -46,16 +46,12 @@ namespace UnityEngine
             return null;
         }
 
-        public static T Instantiate<T>(T original) where T : Object => Placeholders.Clone(original, null, false, default, default);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Placeholders.Clone(original, parent, false, default, default);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Placeholders.Clone(original, null, true, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => Placeholders.Clone(original, parent, true, position, rotation);
+        public static T Instantiate<T>(T original) where T : Object => Placeholders.Clone(original, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => Placeholders.Clone(original, parent);
     }
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-
         /// <summary>A new instance whose serialized strings, arrays, lists and [Serializable] fields are not null (Unity's serializer).</summary>
         public static ScriptableObject CreateInstance(Type type)
         {

@@ -87,7 +87,7 @@ namespace UnityEngine
             return c;
         }
 
-        internal static T Clone<T>(T original, Transform parent, bool place, Vector3 position, Quaternion rotation) where T : Object
+        internal static T Clone<T>(T original, Transform parent) where T : Object
         {
             if (Object.Dead(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             var source = original as GameObject ?? (original as Component)?.gameObject;
@@ -108,11 +108,6 @@ namespace UnityEngine
             root.name = source.name + "(Clone)";
             if (parent != null) root.transform.SetParent(parent, false);
             else root.transform.localPosition = source.transform.position;
-            if (place)
-            {
-                root.transform.position = position;
-                root.transform.rotation = rotation;
-            }
             if (parent == null || parent.go.live)
             {
                 Engine.MakeLive(root);

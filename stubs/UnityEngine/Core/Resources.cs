@@ -12,7 +12,6 @@ namespace UnityEngine
         static Dictionary<string, Type[]> typesByName;
         static int assemblies;
 
-        public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 
         static Object Load(string path, Type type)

@@ -11,8 +11,7 @@ namespace UnityEngine
         Vector3 local, scale = Vector3.one;
         Quaternion rot = Quaternion.identity;
 
-        public Transform parent { get => parentT; set => SetParent(value); }
-        public int childCount => children.Count;
+        public Transform parent { get => parentT; }
         public Transform GetChild(int index) => children[index];
 
         /// <summary>Children in order (a copy, so the loop may destroy or move them).</summary>
@@ -33,26 +32,9 @@ namespace UnityEngine
             else Engine.Activate(go);
         }
 
-        public void SetAsLastSibling()
-        {
-            if (parentT == null) return;
-            parentT.children.Remove(this);
-            parentT.children.Add(this);
-        }
-
-        /// <summary>A child by name, or by a path of names ("a/b").</summary>
-        public Transform Find(string n)
-        {
-            var t = this;
-            foreach (var part in n.Split('/'))
-                if ((t = t.children.Find(c => c.name == part)) == null) return null;
-            return t;
-        }
-
         public Vector3 localPosition { get => local; set => local = value; }
         public Vector3 position { get => parentT == null ? local : parentT.position + local; set => local = parentT == null ? value : value - parentT.position; }
         public Vector3 localScale { get => scale; set => scale = value; }
-        public Quaternion localRotation { get => rot; set => rot = value; }
         public Quaternion rotation { get => rot; set => rot = value; }
         public Vector3 localEulerAngles { get => rot.eulerAngles; set => rot = Quaternion.Euler(value); }
         public Vector3 eulerAngles { get => rot.eulerAngles; set => rot = Quaternion.Euler(value); }

@@ -13,21 +13,21 @@ namespace UnityEngine.UI
         [SerializeField] private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
 
         public RectTransform content { get => m_Content; set => m_Content = value; }
-        public ScrollRectEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+        public ScrollRectEvent onValueChanged { get => m_OnValueChanged; }
     }
 
     public abstract class LayoutGroup : UIBehaviour
     {
         [SerializeField] protected RectOffset m_Padding = new RectOffset();
 
-        public RectOffset padding { get => m_Padding; set => m_Padding = value; }
+        public RectOffset padding { get => m_Padding; }
     }
 
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
         [SerializeField] protected float m_Spacing;
 
-        public float spacing { get => m_Spacing; set => m_Spacing = value; }
+        public float spacing { get => m_Spacing; }
     }
 
     public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }

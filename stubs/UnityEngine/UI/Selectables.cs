@@ -30,7 +30,7 @@ namespace UnityEngine.UI
 
         [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
-        public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
+        public ButtonClickedEvent onClick { get => m_OnClick; }
     }
 
     public class Toggle : Selectable, IPointerClickHandler
@@ -68,7 +68,7 @@ namespace UnityEngine.UI
         [SerializeField] private SubmitEvent m_OnEndEdit = new SubmitEvent();
 
         public string text { get => m_Text; set => m_Text = value ?? string.Empty; }
-        public OnChangeEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-        public SubmitEvent onEndEdit { get => m_OnEndEdit; set => m_OnEndEdit = value; }
+        public OnChangeEvent onValueChanged { get => m_OnValueChanged; }
+        public SubmitEvent onEndEdit { get => m_OnEndEdit; }
     }
 }
