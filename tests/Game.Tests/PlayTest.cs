@@ -120,6 +120,23 @@ public class PlayTest
     }
 
     [Fact]
+    public void NextOnTheLastLevelGoesToTheLevelList()
+    {
+        Start(5);
+        EnterLevel();
+        // In the scene AnimLayer's close button stands beside the layer, out of reach of AnimLayer.Clear.
+        var close = new GameObject("closeButton");
+        close.AddComponent<Image>();
+        Set(AnimLayer.Instance, "closeButton", close.AddComponent<Button>());
+
+        Tap("PIANO");
+        GameWorld.Do("wait 4", "click nextLevelButton", "wait 2");
+        Assert.Equal("Main", EngineHost.CurrentScene);
+        Assert.NotNull(GameWorld.Find<LevelListDialog>());
+        Assert.DoesNotContain("[Exception]", string.Join("\n", EngineHost.Log));
+    }
+
+    [Fact]
     public void WrongWordShakesToastsClearsAndCountsAnIllegalTry()
     {
         Start();
