@@ -7,7 +7,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
-/// The host's part: sets the save folder, the scene table and the clock, loads the first scene,
+/// The host's part: sets the save folder and the clock, loads the first scene,
 /// runs frames and takes typed commands from standard input.
 /// </summary>
 public static class Program
@@ -19,8 +19,7 @@ public static class Program
     {
         EngineHost.Reset(Path.Combine(Directory.GetCurrentDirectory(), "save"));
         EngineHost.LaunchUrl = args.Length > 0 ? args[0] : null;
-        SceneTable.Define();
-        EngineHost.LoadFirstScene(SceneTable.FirstScene);
+        EngineHost.LoadFirstScene("Splash");
         EngineHost.Step();
 
         string line;
@@ -59,7 +58,7 @@ public static class Program
                 EngineHost.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
                 break;
             case "click":
-                Click(Newest(words[1]));
+                Click(Newest(words[1], true));
                 EngineHost.Step();
                 break;
             case "send":
@@ -89,9 +88,15 @@ public static class Program
         }
     }
 
-    public static GameObject Newest(string name)
+    /// <summary>
+    /// The newest active object of that name, or when clicking, the newest active interactable button that shows that text.
+    /// </summary>
+    public static GameObject Newest(string name, bool shown = false)
     {
-        var found = EngineHost.AllGameObjects().LastOrDefault(x => x.activeInHierarchy && x.name == name);
+        var live = EngineHost.AllGameObjects().Where(x => x.activeInHierarchy).ToArray();
+        var found = live.LastOrDefault(x => x.name == name) ?? (shown ? live.LastOrDefault(x =>
+            x.GetComponents<MonoBehaviour>().OfType<Button>().Any(b => b.interactable)
+            && x.GetComponentsInChildren<Text>().Any(t => t.text == name)) : null);
         if (found == null)
         {
             throw new ArgumentException("no active object named " + name);

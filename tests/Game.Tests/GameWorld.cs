@@ -34,8 +34,7 @@ public static class GameWorld
             typeof(CurrencyManager).GetProperty("HintCount").SetValue(null, 0);
             typeof(CurrencyManager).GetProperty("BombCount").SetValue(null, 5);
         }
-        SceneTable.Define();
-        EngineHost.LoadFirstScene(SceneTable.FirstScene);
+        EngineHost.LoadFirstScene("Splash");
         EngineHost.Run(4);
     }
 

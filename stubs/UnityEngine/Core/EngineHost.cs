@@ -1,4 +1,4 @@
-// Stand-in for the Unity player's host side (headless; no Unity API): scene table, reset, frames, keys, pause/quit, the log.
+// Stand-in for the Unity player's host side (headless; no Unity API): scenes from their view files, reset, frames, keys, pause/quit, the log.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,7 +8,6 @@ namespace UnityEngine
 {
     public static class EngineHost
     {
-        static readonly Dictionary<string, (Type[] roots, Type[] kept)> scenes = new Dictionary<string, (Type[], Type[])>();
         static readonly List<(string name, AsyncOperation op)> pendingScenes = new List<(string, AsyncOperation)>();
         static List<Action> queued = new List<Action>();
 
@@ -17,17 +16,14 @@ namespace UnityEngine
         public static bool QuitRequested { get; private set; }
         public static string CurrentScene { get; private set; }
         public static string ResourcesRoot { get; } = Path.Combine(AppContext.BaseDirectory, "Resources");
+        static string ScenesRoot { get; } = Path.Combine(AppContext.BaseDirectory, "Scenes");
 
-        /// <summary>roots: one placeholder GameObject per type, named after it, carrying it; kept: the same, kept with DontDestroyOnLoad.</summary>
-        public static void DefineScene(string name, Type[] roots, Type[] kept = null) => scenes[name] = (roots ?? new Type[0], kept ?? new Type[0]);
-
-        /// <summary>A clean world: every object destroyed, no scenes, time 0, no input, actions, coroutines, invokes or tweens, an empty log,
+        /// <summary>A clean world: every object destroyed, no scene, time 0, no input, actions, coroutines, invokes or tweens, an empty log,
         /// LaunchUrl and QuitRequested cleared; PlayerPrefs read again from the new persistentDataPath.</summary>
         public static void Reset(string persistentDataPath)
         {
             Engine.Clear();
             Resources.Clear();
-            scenes.Clear();
             pendingScenes.Clear();
             queued.Clear();
             CurrentScene = null;
@@ -79,9 +75,9 @@ namespace UnityEngine
 
         internal static AsyncOperation RequestScene(string name)
         {
-            if (!scenes.ContainsKey(name))
+            if (!File.Exists(Path.Combine(ScenesRoot, name + ".json")))
             {
-                Debug.LogError("Scene '" + name + "' couldn't be loaded because it is not in the host's scene table.");
+                Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings.");
                 return null;
             }
             var op = new AsyncOperation();
@@ -100,19 +96,17 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Destroys the scene's objects (not those kept by DontDestroyOnLoad), then makes the named scene's roots:
-        /// the kept ones, then the others, in table order; each gets Awake/OnEnable now, Start in the next frame.</summary>
+        /// <summary>Destroys the scene's objects (not those kept by DontDestroyOnLoad), then builds the named scene from its view file
+        /// (Scenes/NAME.json beside the program): its roots in file order each get Awake/OnEnable now, Start in the next frame.</summary>
         static void BuildScene(string name)
         {
             foreach (var g in Engine.objects.ToArray())
                 if (!g.destroyed && g.transform.parent == null && !g.kept) Engine.DestroyNow(g);
             CurrentScene = name;
-            var (roots, kept) = scenes[name];
-            foreach (var type in kept.Concat(roots))
-            {
-                var g = new GameObject(type.Name, true, true, 0) { kept = kept.Contains(type) };
-                g.AddComponent(type);
-            }
+            var roots = Views.Build(Path.Combine(ScenesRoot, name + ".json"));
+            roots.ForEach(Engine.MakeLive);
+            foreach (var g in roots)
+                if (g.activeSelf) Engine.Activate(g);
         }
     }
 }

@@ -31,7 +31,7 @@ namespace UnityEngine
             && (f.IsPublic || f.IsDefined(typeof(SerializeField), true));
 
         /// <summary>Public or [SerializeField] instance fields, inherited ones too; not static, const, readonly or [NonSerialized].</summary>
-        static FieldInfo[] Serialized(Type type)
+        internal static FieldInfo[] Serialized(Type type)
         {
             if (serialized.TryGetValue(type, out var fields)) return fields;
             var list = new List<FieldInfo>();
@@ -153,7 +153,11 @@ namespace UnityEngine
                 case string _: return v;
                 case ValueType _: return v;
                 case Delegate _: return Skip;
-                case Events.UnityEventBase _: return Engine.New(v.GetType());
+                case Events.UnityEventBase e:
+                    // persistent calls are copied, their targets inside the tree pointed at the copies; runtime listeners are not
+                    var evt = (Events.UnityEventBase)Engine.New(v.GetType());
+                    foreach (var call in e.Persistent) evt.Persistent.Add(new Events.PersistentCall((Object)Copy(call.target, map, nest), call.method));
+                    return evt;
                 case Array a:
                     var array = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
                     for (int i = 0; i < a.Length; i++)

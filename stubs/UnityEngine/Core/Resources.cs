@@ -1,8 +1,9 @@
-// Stand-in for UnityEngine.Resources (headless): files under EngineHost.ResourcesRoot; blank prefabs and art where nothing is written.
+// Stand-in for UnityEngine.Resources (headless): files under EngineHost.ResourcesRoot: prefabs from their view files; blank prefabs and art where nothing is written.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -14,14 +15,22 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 
-        static Object Load(string path, Type type)
+        internal static Object Load(string path, Type type)
         {
+            bool prefab = type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
+            string view = prefab ? Find(path, ".json") : null;
+            if (view != null)
+            {
+                // one prefab a view file, whatever type it is asked as
+                if (!cache.TryGetValue(view, out var root) || root.destroyed) cache[view] = root = Views.Build(view)[0];
+                return type == typeof(GameObject) ? root : ((GameObject)root).GetComponent(type, false);
+            }
             string key = type.FullName + ":" + path;
             if (!cache.TryGetValue(key, out var asset) || !ReferenceEquals(asset, null) && asset.destroyed) cache[key] = asset = Make(path, type);
             return asset;
         }
 
-        /// <summary>A prefab (a blank one: nothing is written), a ScriptableObject from its .json, a TextAsset from any file,
+        /// <summary>A blank prefab (no view file), a ScriptableObject from its .json, a TextAsset from any file,
         /// or a blank placeholder for missing art.</summary>
         static Object Make(string path, Type type)
         {
@@ -66,8 +75,9 @@ namespace UnityEngine
             return type == typeof(GameObject) ? g : c;
         }
 
-        static Type Named(string name, Type baseType)
+        internal static Type Named(string name, Type baseType)
         {
+            if (assemblies == 0) LoadScripts();
             var loaded = AppDomain.CurrentDomain.GetAssemblies();
             if (assemblies != loaded.Length)
                 (assemblies, typesByName) = (loaded.Length, loaded.SelectMany(a =>
@@ -76,6 +86,14 @@ namespace UnityEngine
                     catch (System.Reflection.ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); }
                 }).GroupBy(t => t.Name).ToDictionary(g => g.Key, g => g.ToArray()));
             return typesByName.TryGetValue(name, out var types) ? types.FirstOrDefault(t => baseType.IsAssignableFrom(t) && Placeholders.Concrete(t)) : null;
+        }
+
+        /// <summary>The game's script assemblies that the program references, as the player loads them before its first scene.</summary>
+        static void LoadScripts(Assembly a = null)
+        {
+            foreach (var name in (a ?? Assembly.GetEntryAssembly())?.GetReferencedAssemblies() ?? new AssemblyName[0])
+                if (!name.Name.StartsWith("System") && !name.Name.StartsWith("Microsoft") && !AppDomain.CurrentDomain.GetAssemblies().Any(x => x.GetName().Name == name.Name))
+                    LoadScripts(Assembly.Load(name));
         }
 
         /// <summary>Forgets every loaded asset; the old ones count as destroyed.</summary>

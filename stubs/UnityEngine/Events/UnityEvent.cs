@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Events (UnityAction, UnityEventBase, UnityEvent, UnityEvent<T0>): runtime listeners only.
+// Stand-in for UnityEngine.Events (UnityAction, UnityEventBase, UnityEvent, UnityEvent<T0>): persistent calls (from the views) and runtime listeners.
 using System;
 using System.Collections.Generic;
 
@@ -7,17 +7,44 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
+    /// <summary>A call a prefab or scene wires: a method of a component, found by name when the event fires.</summary>
+    internal sealed class PersistentCall
+    {
+        internal readonly Object target;
+        internal readonly string method;
+
+        internal PersistentCall(Object target, string method)
+        {
+            this.target = target;
+            this.method = method;
+        }
+
+        /// <summary>With the event's argument when the method takes one; not on a destroyed target.</summary>
+        internal void Invoke(object[] args)
+        {
+            if (!target) return;
+            if (Engine.Method(target.GetType(), method, args.Length) == null) args = new object[0];
+            if (!Engine.Call(target, method, args)) Debug.LogError("The persistent call " + target.GetType().Name + "." + method + " has no method.");
+        }
+    }
+
     [Serializable]
     public abstract class UnityEventBase
     {
         // Runtime listeners are not serialized, so a copied event starts without them, as in Unity.
         [NonSerialized] private List<Delegate> calls;
+        [NonSerialized] private List<PersistentCall> persistent;
 
         internal List<Delegate> Calls => calls ??= new List<Delegate>();
+        internal List<PersistentCall> Persistent => persistent ??= new List<PersistentCall>();
         internal void Add(Delegate call) { if (call != null) Calls.Add(call); }
         internal void Remove(Delegate call) => Calls.RemoveAll(c => c.Equals(call));
-        // A snapshot, so listeners added or removed during Invoke take effect next time.
-        internal Delegate[] Snapshot() => Calls.ToArray();
+        // The persistent calls first, then a snapshot of the listeners, so those added or removed during Invoke take effect next time.
+        internal Delegate[] Snapshot(params object[] args)
+        {
+            foreach (var call in Persistent.ToArray()) call.Invoke(args);
+            return Calls.ToArray();
+        }
 
         public void RemoveAllListeners() => Calls.Clear();
     }
@@ -34,6 +61,6 @@ namespace UnityEngine.Events
     public abstract class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
-        public void Invoke(T0 arg0) { foreach (UnityAction<T0> c in Snapshot()) c(arg0); }
+        public void Invoke(T0 arg0) { foreach (UnityAction<T0> c in Snapshot(arg0)) c(arg0); }
     }
 }
