@@ -61,14 +61,12 @@ public class AdsTest : IDisposable
     }
 
     [Fact]
-    public void FreeHintButtonGivesVideoCoins()
+    public void FreeHintVideoGivesCoins()
     {
         EnterLevel(5);
-        GameWorld.Do("click MyButton", "wait 1");
-        Assert.NotNull(GameWorld.Find<FreeCoinsDialog>());
-        Assert.False(CPlayerPrefs.GetBool("is_clue_free_coin_show", true));
-        GameWorld.Do("click affirmButton", "wait 1");
-        Assert.True(GameWorld.Logged("UnityPlayerActivity.showToast(Ads Not Ready!)"));
+        // Off Android, AndroidAdBridge asks no Java class, so no video is ever ready: the HUD's free-hint button stays off.
+        Java.OnAdLoaded("4");
+        Assert.False(Btn("MyButton").interactable);
 
         int coins = CurrencyManager.CoinCount;
         Java.OnAdFailure("4");

@@ -18,24 +18,6 @@ public class GuideTest
         GameData.CheckUserGroup();
     }
 
-    /// <summary>
-    /// What the blank level prefab lacks: its lock (an InputDevice with its trigger) and, on level 1, the dog and the walkthrough.
-    /// </summary>
-    static void LevelPrefab(int order)
-    {
-        var level = Resources.Load<LevelView>("Scenes/Level_" + GameData.GetLevelIdByOrder(order));
-        var device = Child(level, "lock").AddComponent<InputDevice>();
-        device.gameObject.AddComponent<InputDeviceTrigger>();
-        Set(level, "inputDevices", new[] { device });
-        if (order == 1)
-        {
-            var dog = Child(level, "dog");
-            dog.AddComponent<ElementCopier>();
-            dog.AddComponent<SpecialTrigger>();
-            Set(level.gameObject.AddComponent<MiniStoryGuide>(), "inputDevice", device.transform);
-        }
-    }
-
     static GameObject Child(Component parent, string name)
     {
         var child = new GameObject(name);
@@ -52,7 +34,6 @@ public class GuideTest
     public void PreludeTalksAfterTheDoorTriesToOpen()
     {
         Fresh();
-        LevelPrefab(1);
         GameWorld.Do("click playButton", "wait 3");
 
         Assert.Equal("Hey there, Smarty Pants! Get ready to challenge your brain!", Saying());
@@ -71,24 +52,18 @@ public class GuideTest
     public void WalkthroughLeadsToDogAndThenCompletesLevelOne()
     {
         Fresh();
-        LevelPrefab(1);
         GameWorld.Do("click playButton", "wait 3", "click myButton", "wait 1", "click myButton", "wait 1");
 
         GameWorld.Do("click dog", "wait 1");
         Assert.Equal("Is \"DOG\" the password?", Saying());
-        GameWorld.Do("click myButton", "wait 1");
-        // AnimLayer's close button does this.
-        AnimLayer.Instance.CurrentElement.DoOnSelfClicked();
-        GameWorld.Do("wait 2");
+        GameWorld.Do("click myButton", "wait 1", "click closeButton", "wait 2");
         Assert.NotNull(GameWorld.Find<GuideTutorialDialog>());
         GameWorld.Do("click lock", "wait 1");
         Assert.Null(GameWorld.Find<GuideTutorialDialog>());
         Assert.Equal("Let's try DOG.", Saying());
         GameWorld.Do("click myButton", "wait 1");
 
-        // InputDevicePanel on the right word.
-        Reg.EventDispatcher.DispatchEvent(AppEventType.GameOver, true);
-        GameWorld.Do("wait 2");
+        GameWorld.Do("click D", "click O", "click G", "wait 2");
         Assert.Equal(0, GameData.MaxPassedLevel);
         Assert.StartsWith("Great job!", Saying());
         GameWorld.Do("click myButton", "wait 2");
@@ -105,7 +80,6 @@ public class GuideTest
         Fresh();
         // BridgeChecker keeps the keyword the Java layer gives.
         CPlayerPrefs.SetString("launcher_keyword", "helm");
-        LevelPrefab(1);
         GameWorld.Do("click playButton", "wait 3", "click myButton", "wait 1", "click myButton", "wait 1", "click dog", "wait 1");
 
         Assert.Equal("Is \"GOD\" the password?", Saying());
@@ -116,7 +90,6 @@ public class GuideTest
     {
         Fresh();
         GameData.Win(1);
-        LevelPrefab(2);
         // LevelClearDialog sets it once an interstitial has been shown.
         Reg.IsShowInterstitialAd = true;
         GameWorld.Do("click playButton", "wait 3");
@@ -142,12 +115,9 @@ public class GuideTest
     {
         Fresh();
         GameData.Win(1);
-        LevelPrefab(2);
         GameWorld.Do("click playButton", "wait 3");
         var guide = GameWorld.Find<OperationGuide>();
-        var ring = Resources.Load<Sprite>("ring");
-        // The Main scene's ring art.
-        Set(guide, "ringSprites", new[] { ring });
+        var ring = Resources.Load<Sprite>("Images/ring");
         var image = (Image)typeof(OperationGuide).GetField("guideRing", Private).GetValue(guide);
 
         GameWorld.Do("click pauseButton", "wait 40");

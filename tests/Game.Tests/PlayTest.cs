@@ -11,6 +11,22 @@ public class PlayTest
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
     }
 
+    // A player who has passed `passed` levels (the prefs GameData.Init reads at start).
+    static void Start(int passed)
+    {
+        GameWorld.Start();
+        CPlayerPrefs.SetInt("max_passed_level", passed);
+        CPlayerPrefs.SetInt("current_level", passed + 1);
+        GameData.Init();
+
+        Set(Resources.Load<DialogBase>("Dialogs/LevelListDialog").GetComponentInChildren<LevelListItem>(), "stateSprites", new Sprite[2]);
+        var pack = Resources.Load<DialogBase>("Dialogs/ShopDialog").GetComponentInChildren<ShopPackItem>();
+        Set(pack, "imageSprites", new Sprite[6]);
+        Set(pack, "labelSprites", new Sprite[3]);
+        var clues = Resources.Load<DialogBase>("Dialogs/HintDialog");
+        Set(clues, "items", Enumerable.Range(0, 3).Select(i => Part<HintItem>(clues, "HintItem" + i)).ToArray());
+    }
+
     // A blank object carrying T, placed inside a prefab as the prefab would hold it.
     static T Part<T>(Component prefab, string name) where T : Component
     {
@@ -19,52 +35,21 @@ public class PlayTest
         return part;
     }
 
-    // A fresh install, or a player who has passed `passed` levels (the prefs GameData.Init reads at start), and the missing
-    // prefabs' parts: each level holds its lock (InputDevice with its trigger, its panel Prefabs/InputDevicePanel); the letter
-    // box, level list item and shop pack item their sprites; the clue dialog its items.
-    static void Start(int passed = 0)
-    {
-        GameWorld.Start();
-        CPlayerPrefs.SetInt("max_passed_level", passed);
-        CPlayerPrefs.SetInt("current_level", passed + 1);
-        GameData.Init();
-
-        var panel = Resources.Load<InputDevicePanel>("Prefabs/InputDevicePanel");
-        Set(panel.GetComponentInChildren<OperatingZone>().letterBoxPrefab, "stateBgSprites", new[] { new ButtonStateSprites(), new ButtonStateSprites() });
-        Set(Resources.Load<DialogBase>("Dialogs/LevelListDialog").GetComponentInChildren<LevelListItem>(), "stateSprites", new Sprite[2]);
-        var pack = Resources.Load<DialogBase>("Dialogs/ShopDialog").GetComponentInChildren<ShopPackItem>();
-        Set(pack, "imageSprites", new Sprite[6]);
-        Set(pack, "labelSprites", new Sprite[3]);
-        var clues = Resources.Load<DialogBase>("Dialogs/HintDialog");
-        Set(clues, "items", Enumerable.Range(0, 3).Select(i => Part<HintItem>(clues, "HintItem" + i)).ToArray());
-        foreach (var id in Resources.Load<GameVO>("Levels/Chapters").Chapters.SelectMany(x => x.Levels))
-        {
-            var view = Resources.Load<LevelView>("Scenes/Level_" + id);
-            var device = Part<InputDevice>(view, "InputDevice");
-            device.gameObject.AddComponent<InputDeviceTrigger>();
-            Set(device, "contentPrefab", panel.gameObject);
-            Set(view, "inputDevices", new[] { device });
-        }
-    }
-
+    // Home's play button, then the room's lock.
     static void EnterLevel()
     {
-        GameWorld.Do("click playButton", "wait 3", "click InputDevice", "wait 1");
+        GameWorld.Do("click playButton", "wait 3", "click lock", "wait 1");
+    }
+
+    // Taps the letter boxes of a word by the letters they show.
+    static void Tap(string word)
+    {
+        GameWorld.Do(word.Select(x => "click " + x).Append("wait 0.5").ToArray());
     }
 
     static T[] All<T>()
     {
         return EngineHost.AllGameObjects().Where(x => x.activeInHierarchy).SelectMany(x => x.GetComponents<T>()).ToArray();
-    }
-
-    // Taps the letter boxes of a word, as each box's button (wired to LetterBox.OnClicked) does.
-    static void Tap(string word)
-    {
-        foreach (var letter in word)
-        {
-            All<LetterBox>().First(x => x.LetterInfo?.Letter == letter).OnClicked();
-        }
-        GameWorld.Do("wait 0.5");
     }
 
     static string Typed()
@@ -77,23 +62,31 @@ public class PlayTest
         return All<LevelListItem>().Where(x => x.LevelOrder > 0).Select(x => x.MyButton.interactable).ToArray();
     }
 
+    static GameObject Room(string name)
+    {
+        return EngineHost.AllGameObjects().Last(x => x.name == name);
+    }
+
     [Fact]
     public void EnterLevelDealsTheAnswerAndSupplyLetters()
     {
-        Start();
+        Start(1);
         EnterLevel();
 
         var info = CacheUtil.Load<LevelProgressInfo>("levelp.dat");
-        Assert.Equal("DOG", info.Answer);
+        Assert.Equal("KEY", info.Answer);
         Assert.Equal(9, info.Letters.Length);
         Assert.All(info.Answer, x => Assert.Contains(x, info.Letters));
-        Assert.Equal(info.Letters.OrderBy(x => x), All<LetterBox>().Where(x => x.LetterInfo != null).Select(x => x.LetterInfo.Letter).OrderBy(x => x));
-        Assert.True(GameWorld.Logged("sendRealTimeEvents(level_enter, L0001_1001"));
+        Assert.Equal(info.Letters.OrderBy(x => x), All<LetterBox>().Select(x => x.LetterInfo.Letter).OrderBy(x => x));
+        Assert.True(GameWorld.Logged("sendRealTimeEvents(level_enter, L0002_1002"));
         Assert.DoesNotContain(EngineHost.Log, x => x.StartsWith("[Exception]"));
 
-        Tap("DO");
+        Tap("KE");
         GameWorld.Do("click backspaceButton(Clone)", "wait 0.5");
-        Assert.Equal("D", Typed());
+        Assert.Equal("K", Typed());
+        GameWorld.Do("click closeButton", "wait 1");
+        Assert.Null(GameWorld.Find<InputDevicePanel>());
+        Assert.True(Room("lock").activeSelf);
         GameWorld.Do("back", "wait 2");
         Assert.Equal("Home", EngineHost.CurrentScene);
     }
@@ -115,8 +108,12 @@ public class PlayTest
         Assert.Contains("sendRealTimeEvents(level_finish, L0002_1002, 0@0)", GameWorld.Since(mark));
         Assert.DoesNotContain("[Exception]", GameWorld.Since(mark));
 
-        GameWorld.Do("click nextLevelButton", "wait 3");
+        // A repeated letter is typed by tapping its box again.
+        GameWorld.Do("click nextLevelButton", "wait 3", "click lock", "wait 1");
         Assert.Equal("CLOCK", GameData.LevelProgressInfo.Answer);
+        Tap("CLOCK");
+        GameWorld.Do("wait 4");
+        Assert.Equal(3, PlayerPrefs.GetInt("max_passed_level"));
     }
 
     [Fact]
@@ -124,10 +121,6 @@ public class PlayTest
     {
         Start(5);
         EnterLevel();
-        // In the scene AnimLayer's close button stands beside the layer, out of reach of AnimLayer.Clear.
-        var close = new GameObject("closeButton");
-        close.AddComponent<Image>();
-        Set(AnimLayer.Instance, "closeButton", close.AddComponent<Button>());
 
         Tap("PIANO");
         GameWorld.Do("wait 4", "click nextLevelButton", "wait 2");
@@ -139,16 +132,16 @@ public class PlayTest
     [Fact]
     public void WrongWordShakesToastsClearsAndCountsAnIllegalTry()
     {
-        Start();
+        Start(1);
         EnterLevel();
 
-        Tap("GOD");
+        Tap("YEK");
         Assert.Equal("Wrong Answer!", Program.Newest("toastText").GetComponent<Text>().text);
-        Assert.Equal(1, UserBehaviour.Instance.GetIllegalCount(1));
+        Assert.Equal(1, UserBehaviour.Instance.GetIllegalCount(2));
         GameWorld.Do("wait 1");
         Assert.Equal("", Typed());
-        Tap("DO");
-        Assert.Equal("DO", Typed());
+        Tap("KE");
+        Assert.Equal("KE", Typed());
     }
 
     [Fact]
@@ -180,13 +173,13 @@ public class PlayTest
     [Fact]
     public void BombGreysUselessLettersFreeFirstThenCoinsElseTheShop()
     {
-        Start();
+        Start(1);
         EnterLevel();
 
-        GameWorld.Do("click bottomButton(Clone)", "wait 1");
+        GameWorld.Do("click bombButton(Clone)", "wait 1");
         var saved = CacheUtil.Load<LevelProgressInfo>("levelp.dat");
         Assert.Equal(5, saved.Letters.Length);
-        Assert.All("DOG", x => Assert.Contains(x, saved.Letters));
+        Assert.All("KEY", x => Assert.Contains(x, saved.Letters));
         Assert.Equal(4, All<LetterBox>().Count(x => x.LetterInfo?.state == ColorState.GRAY));
         Assert.Equal(4, CurrencyManager.GetFreeBombCount());
         CurrencyManager.AddBombs(3); // a bundle's bombs, on top of those left
@@ -194,12 +187,53 @@ public class PlayTest
 
         CPlayerPrefs.SetInt("user_free_bomb_count", 0);
         CurrencyManager.SubCoins(CurrencyManager.CoinCount - 70);
-        GameWorld.Do("click bottomButton(Clone)", "wait 1");
+        GameWorld.Do("click bombButton(Clone)", "wait 1");
         Assert.Equal(4, CacheUtil.Load<LevelProgressInfo>("levelp.dat").Letters.Length);
         Assert.Equal(10, CurrencyManager.CoinCount);
 
-        GameWorld.Do("click bottomButton(Clone)", "wait 1");
+        GameWorld.Do("click bombButton(Clone)", "wait 1");
         Assert.NotNull(GameWorld.Find<ShopDialog>());
+    }
+
+    [Fact]
+    public void RoomPropsAndCluesAnswerClicks()
+    {
+        Start(1);
+        GameWorld.Do("click playButton", "wait 3", "click glassButton", "click doorLeftButton", "click drawerButton");
+        Assert.Equal("cabinet_glass_open", Room("cabinetGlass").GetComponent<Image>().sprite.name);
+        Assert.True(Room("teapot").activeSelf && Room("openDrawer").activeSelf);
+        GameWorld.Do("click openDrawer", "click doorLeftButton", "click mat", "wait 1");
+        Assert.False(Room("teapot").activeSelf || Room("openDrawer").activeSelf || Room("mat").activeSelf);
+        // The clue's zoomed copy in the animation layer, closed by the layer's close button.
+        Assert.Equal("mat_lifted", AnimLayer.Instance.CurrentElement.image.sprite.name);
+        GameWorld.Do("click closeButton", "wait 1");
+        Assert.True(Room("mat").activeSelf);
+        Assert.Null(AnimLayer.Instance.CurrentElement);
+
+        Start(2);
+        GameWorld.Do("click playButton", "wait 3", "click deskButton", "click tvButton", "click clock", "wait 1");
+        Assert.True(Room("note").activeSelf && Room("tvOn").activeSelf && !Room("tvButton").activeSelf);
+        Assert.Equal("desk_open", Room("desk").GetComponent<Image>().sprite.name);
+        Assert.NotNull(AnimLayer.Instance.CurrentElement.GetComponent<RawImage>());
+
+        Start(3);
+        GameWorld.Do("click playButton", "wait 3", "click mirrorButton", "click handMirrorButton", "click windowButton", "wait 3");
+        Assert.Equal(70f, Room("mirror").transform.eulerAngles.z, 1);
+        Assert.False(Room("handMirrorGlass").activeSelf);
+        Assert.Equal("window_open", Room("window").GetComponent<Image>().sprite.name);
+        Assert.DoesNotContain(EngineHost.Log, x => x.StartsWith("[Exception]"));
+    }
+
+    [Fact]
+    public void MiniStoryItemGoesToTheBagAndIsUsedWhereItIsNeeded()
+    {
+        Start(4);
+        GameWorld.Do("click playButton", "wait 3", "click matchbox", "wait 4");
+        Assert.Equal("bag_full", Room("bagSlot").GetComponent<Image>().sprite.name);
+        Assert.True(Room("match").activeSelf);
+
+        GameWorld.Do("click candle", "wait 1");
+        Assert.False(Room("match").activeSelf);
     }
 
     [Fact]
@@ -223,7 +257,7 @@ public class PlayTest
     [Fact]
     public void PauseKeepsMusicAndSoundAndBackClosesItBeforeLeaving()
     {
-        Start();
+        Start(1);
         EnterLevel();
         bool music = GameOptions.Instance.IsBgMusicOn, sound = GameOptions.Instance.IsBtnSoundOn;
 

@@ -42,7 +42,8 @@ namespace UnityEngine
 
             internal GameObject Make(JsonElement e, string defaultName, GameObject parent)
             {
-                var g = new GameObject(e.TryGetProperty("name", out var n) ? n.GetString() : defaultName, false, true, 0);
+                // what the file writes is not blank: its objects carry only the components it lists
+                var g = new GameObject(e.TryGetProperty("name", out var n) ? n.GetString() : defaultName, false, false, 0);
                 objects.Add(g);
                 if (parent != null) g.transform.SetParent(parent.transform, false);
                 if (e.TryGetProperty("active", out var a)) g.active = a.GetBoolean();
