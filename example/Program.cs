@@ -66,10 +66,7 @@ public static class Program
                 EngineHost.Step();
                 break;
             case "type":
-                var field = Newest(words[1]).GetComponents<MonoBehaviour>().OfType<InputField>().First();
-                field.text = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries).ElementAtOrDefault(2) ?? string.Empty;
-                field.onValueChanged.Invoke(field.text);
-                field.onEndEdit.Invoke(field.text);
+                TypeInto(Newest(words[1]), line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries).ElementAtOrDefault(2) ?? string.Empty);
                 EngineHost.Step();
                 break;
             case "back":
@@ -154,6 +151,24 @@ public static class Program
             }
         }
         throw new ArgumentException("no public method " + method + " on " + target.name);
+    }
+
+    /// <summary>
+    /// Types into an InputField, or sets a Slider's value (a number) as dragging it would.
+    /// </summary>
+    private static void TypeInto(GameObject target, string text)
+    {
+        var components = target.GetComponents<MonoBehaviour>();
+        var slider = components.OfType<Slider>().FirstOrDefault();
+        if (slider != null)
+        {
+            slider.value = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+            return;
+        }
+        var field = components.OfType<InputField>().First();
+        field.text = text;
+        field.onValueChanged.Invoke(field.text);
+        field.onEndEdit.Invoke(field.text);
     }
 
     private static void List()

@@ -52,9 +52,18 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        [SerializeField] protected float m_Value;
+        [Serializable] public class SliderEvent : UnityEvent<float> { }
 
-        public virtual float value { get => m_Value; set => m_Value = value; }
+        [SerializeField] protected float m_Value;
+        [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
+
+        /// <summary>A new value fires onValueChanged, as in Unity.</summary>
+        public virtual float value
+        {
+            get => m_Value;
+            set { if (m_Value == value) return; m_Value = value; m_OnValueChanged.Invoke(value); }
+        }
+        public SliderEvent onValueChanged { get => m_OnValueChanged; }
     }
 
     /// <summary>Setting text fires nothing here; the host's typing invokes the events.</summary>
