@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -13,7 +12,6 @@ using Xunit;
 public class AdsTest : IDisposable
 {
     static AndroidAdBridge Java => AndroidAdBridge.Instance;
-    const BindingFlags Flags = BindingFlags.NonPublic | BindingFlags.Instance;
     ChapterVO extra;
 
     public void Dispose()
@@ -124,16 +122,18 @@ public class AdsTest : IDisposable
             int first = CurrencyManager.CoinCount - coins;
             Assert.Contains(first, Packs);
             Assert.False(Btn("spinButton").interactable);
-            GameWorld.Do("send SpinRewardDialog(Clone) OnSpinClicked", "wait 1");
-            Assert.Equal("Ads Not Ready!", TextOf("toastText"));
             Java.OnAdLoaded("1");
             Assert.True(Btn("spinButton").interactable);
+            GameWorld.Do("click spinButton", "wait 1"); // the Java layer has no video ready to show here
+            Assert.Equal("Ads Not Ready!", TextOf("toastText"));
             Watched("1");
             GameWorld.Do("wait 12");
             int second = CurrencyManager.CoinCount - coins - first;
             Assert.Contains(second, Packs);
             Assert.NotEqual(first, second);
             Assert.DoesNotContain(EngineHost.AllGameObjects(), x => x.name == "spinButton" && x.activeInHierarchy);
+            GameWorld.Do("click spinOK", "wait 1");
+            Assert.Null(GameWorld.Find<SpinRewardDialog>());
         }
     }
 
@@ -141,21 +141,15 @@ public class AdsTest : IDisposable
     public void ShopWatchAdGivesCoins()
     {
         GameWorld.Start();
-        // the shop prefab's bundle pictures (blank prefabs have empty arrays)
-        var pack = typeof(ShopDialog).GetField("shopPackItemPrefab", Flags).GetValue(Resources.Load<DialogBase>("Dialogs/ShopDialog"));
-        foreach (var name in new[] { "imageSprites", "labelSprites" })
-        {
-            pack.GetType().GetField(name, Flags).SetValue(pack, new Sprite[6]);
-        }
         GameWorld.Do("click shopButton", "wait 1");
         Assert.NotNull(GameWorld.Find<ShopDialog>());
         Assert.False(Btn("watchButton").interactable);
-        GameWorld.Do("send watchAdPrefab(Clone) OnWatchADButtonClick", "wait 1");
-        Assert.Equal("Ads Not Ready", TextOf("toastText"));
 
         int coins = CurrencyManager.CoinCount;
         Java.OnAdLoaded("6");
         Assert.True(Btn("watchButton").interactable);
+        GameWorld.Do("click watchButton", "wait 1"); // the Java layer has no video ready to show here
+        Assert.Equal("Ads Not Ready", TextOf("toastText"));
         Java.OnAdClosed("6");
         Assert.Equal(coins, CurrencyManager.CoinCount);
         Watched("6");
@@ -213,8 +207,6 @@ public class AdsTest : IDisposable
         var largeImg = new InHouseAdLargeImg();
         Assert.False(largeImg.preload());
         Assert.Null(largeImg.adContent);
-        // the dialog prefab's spots for the float ad
-        ((LevelClearDialog)Resources.Load<DialogBase>("Dialogs/LevelClearDialog")).floatVideoAdPositions = new[] { new GameObject("spot") };
         int mark = EngineHost.Log.Count;
         DialogManager.ShowDialog(DialogType.LevelClearDialog,
             new LevelClearDialogContext(30, "", true, false, floatAd.GetComponent<FloatVideoAd>(), largeImg));

@@ -14,12 +14,6 @@ public class SettingsTest
 
     const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 
-    /// <summary>The settings' buttons, wired to these handlers in the prefab.</summary>
-    static void Settings(params string[] handlers)
-    {
-        GameWorld.Do(handlers.Select(x => "send SettingsDialog(Clone) " + x).ToArray());
-    }
-
     static void Answer(string json)
     {
         GameObject.Find("GiftCodeManager").SendMessage("OnGiftCodeVerificationCallback", json, SendMessageOptions.RequireReceiver);
@@ -33,17 +27,18 @@ public class SettingsTest
         Assert.True(music.isPlaying);
         Assert.StartsWith("Version", Program.Newest("VersionNameText").GetComponent<Text>().text);
 
-        Settings("OnBgMusicSwitcherClicked", "OnBtnSoundSwitcherClicked", "OnHapticOnClicked", "OnNotificationOnButtonClicked");
+        GameWorld.Do("click musicButton", "click soundButton", "click hapticButton", "click notificationButton");
         Assert.False(music.isPlaying || CPlayerPrefs.GetBool("options_bg_muisc_on", true));
         Assert.False(GameOptions.Instance.IsBtnSoundOn || GameOptions.Instance.IsHapticOn);
         Assert.True(GameWorld.Logged("setIsNotificationOn(1)") && Program.Newest("closedBgMusicImage").activeSelf);
 
-        Settings("OnBgMusicSwitcherClicked", "OnBtnSoundSwitcherClicked", "OnHapticOnClicked", "OnNotificationOnButtonClicked");
+        GameWorld.Do("click musicButton", "click soundButton", "click hapticButton", "click notificationButton");
         Assert.True(music.isPlaying && GameOptions.Instance.IsBtnSoundOn && GameOptions.Instance.IsHapticOn);
 
-        Settings("OnShareButtonClicked", "OnFeedbackButtonClicked", "OnHowToPlayClicked");
-        GameWorld.Do("wait 1");
+        GameWorld.Do("click shareButton", "click feedbackButton", "click closeButton", "wait 1");
         Assert.True(GameWorld.Logged("shareApp") && GameWorld.Logged("showFAQ(1)"));
+        Assert.Null(GameWorld.Find<SettingsDialog>());
+        GameWorld.Do("click settingsButton", "wait 1", "click howToPlayButton", "wait 1");
         Assert.NotNull(GameWorld.Find<HowToPlayDialog>());
         GameWorld.Do("click closeButton", "wait 1");
         Assert.Null(GameWorld.Find<HowToPlayDialog>());
@@ -99,38 +94,24 @@ public class SettingsTest
     public void RateUsFiveStarsGoesToTheStoreFewerToTheFaq()
     {
         OpenSettings();
-        HandRateUsPrefab();
         Assert.True(new[] { 11, 51, 101, 201 }.All(UserStrategy.IsShowRateUs) && !UserStrategy.IsShowRateUs(12));
 
-        Settings("OnRatingUsClicked");
-        Program.Newest("Stars").GetComponent<Slider>().value = 0.6f;
-        GameWorld.Do("send Stars ReturnIndex", "click Stars");
+        // the star slider dragged to three stars, then let go
+        GameWorld.Do("click rateButton", "wait 1", "type starSlider 0.6", "click starSlider");
         var dialog = GameWorld.Find<RateUsDialog>();
         Assert.Equal(new[] { true, true, true, false, false }, dialog.imageStar.Select(x => x.activeSelf));
         Assert.True(dialog.SubmitButton.activeSelf);
-        GameWorld.Do("send RateUsDialog(Clone) OnSubmitButtonClicked", "wait 1");
+        GameWorld.Do("click submitButton", "wait 1");
         Assert.True(GameWorld.Logged("showFAQ(2)") && GameWorld.Find<RateUsDialog>() == null);
 
-        Settings("OnRatingUsClicked");
-        Program.Newest("Stars").GetComponent<Slider>().value = 1f;
-        GameWorld.Do("send Stars ReturnIndex", "click Stars", "wait 1");
+        GameWorld.Do("click rateButton", "wait 1", "type starSlider 1", "click starSlider", "wait 1");
         Assert.Null(GameWorld.Find<RateUsDialog>());
-        GameWorld.Do("send RateUsSubmitDialog(Clone) OnSubmitButtonClicked", "wait 1");
+        GameWorld.Do("click submitButton", "wait 1");
         Assert.True(GameWorld.Logged("rateUs()") && !UserStrategy.IsShowRateUs(11));
     }
 
-    /// <summary>What the RateUsDialog prefab holds: five star images and the star slider.</summary>
-    static void HandRateUsPrefab()
-    {
-        var prefab = (RateUsDialog)Resources.Load<DialogBase>("Dialogs/RateUsDialog");
-        prefab.imageStar = Enumerable.Range(0, 5).Select(i => Object.Instantiate(prefab.noThanksButton, prefab.transform)).ToArray();
-        var stars = Object.Instantiate(prefab.noThanksButton, prefab.transform);
-        stars.name = "Stars";
-        stars.AddComponent<ReturnPictureIndex>();
-    }
-
     [Fact]
-    public void LevelFeedbackAndNewIdeas()
+    public void LevelFeedback()
     {
         GameWorld.Start();
         HandLevelPrefab();
@@ -142,16 +123,6 @@ public class SettingsTest
         GameWorld.Do("type wordInputField too hard", "type nameInputField Ann", "click submitButton", "wait 1");
         Assert.True(GameWorld.Logged("sendEvents(level_feedback, message, 1001|Ann|too hard)"));
         Assert.Equal("Ann", CPlayerPrefs.GetString("feedback_user_name", null));
-
-        // The shop's new-idea item, its button wired to OnFeedbackClicked.
-        new GameObject("NewIdeaItem").AddComponent<NewIdeaItem>();
-        GameWorld.Do("send NewIdeaItem OnFeedbackClicked", "wait 1", "type wordInputField a zoo room", "click submitButton");
-        Assert.True(GameWorld.Logged("showToast(Please input a email address.)"));
-        GameWorld.Do("type nameInputField ann.example.com", "click submitButton");
-        Assert.True(GameWorld.Logged("showToast(Email format is incorrect") && !GameWorld.Logged("new_idea, message"));
-        GameWorld.Do("type nameInputField ann@example.com", "click submitButton", "wait 1");
-        Assert.True(GameWorld.Logged("sendEvents(new_idea, message, 1|ann@example.com|a zoo room)"));
-        Assert.Null(GameWorld.Find<NewIdeaDialog>());
         Assert.DoesNotContain(EngineHost.Log, x => x.StartsWith("[Exception]"));
     }
 
@@ -166,7 +137,7 @@ public class SettingsTest
         Assert.False(EngineHost.QuitRequested);
 
         GameWorld.Do("click settingsButton", "wait 1", "wait 1");
-        Settings("OnQuitClicked");
+        GameWorld.Do("click quitButton");
         Assert.Null(GameWorld.Find<SettingsDialog>());
         int mark = EngineHost.Log.Count;
         GameWorld.Do("click yesButton");

@@ -23,7 +23,6 @@ public class ShopTest
     public void ShopListsEverySkuWithItsFallbackPrice()
     {
         GameWorld.Start();
-        HandShopItemsTheirPrefabParts();
         GameWorld.Do("click shopButton", "wait 1");
 
         Assert.Equal(6, Built<ShopPackItem>().Count());
@@ -41,7 +40,6 @@ public class ShopTest
     public void UnpaidBuyEndsLoadingAndChangesNoCoins()
     {
         GameWorld.Start();
-        HandShopItemsTheirPrefabParts();
         GameWorld.Do("click shopButton", "wait 1");
         int coins = CurrencyManager.CoinCount;
         var failed = Listen(AppEventType.PaymentFailed);
@@ -59,7 +57,6 @@ public class ShopTest
     public void PaidBuyGrantsTheUnitAndUnlockAllHidesItsItem()
     {
         GameWorld.Start();
-        HandShopItemsTheirPrefabParts();
         GameWorld.Do("click shopButton", "wait 1");
         int coins = CurrencyManager.CoinCount, hints = CurrencyManager.HintCount, bombs = CurrencyManager.BombCount;
         var succeeded = Listen(AppEventType.PaymentSucceed);
@@ -82,6 +79,19 @@ public class ShopTest
     }
 
     [Fact]
+    public void NewIdeaEntryTakesAnIdeaWithAnEmail()
+    {
+        GameWorld.Start();
+        GameWorld.Do("click shopButton", "wait 1", "click feedbackButton", "wait 1", "type wordInputField a zoo room", "click submitButton");
+        Assert.True(GameWorld.Logged("showToast(Please input a email address.)"));
+        GameWorld.Do("type nameInputField ann.example.com", "click submitButton");
+        Assert.True(GameWorld.Logged("showToast(Email format is incorrect") && !GameWorld.Logged("new_idea, message"));
+        GameWorld.Do("type nameInputField ann@example.com", "click submitButton", "wait 1");
+        Assert.True(GameWorld.Logged("sendEvents(new_idea, message, 1|ann@example.com|a zoo room)"));
+        Assert.Null(GameWorld.Find<NewIdeaDialog>());
+    }
+
+    [Fact]
     public void SpecialOfferShowsCountsDownAndGoesOnceBought()
     {
         GameWorld.Start();
@@ -95,7 +105,6 @@ public class ShopTest
         Assert.Matches(@"^4[78]:\d\d:\d\d$", TextOf(dialog, "timeText"));
         Assert.InRange(IapStrategy.GetIAPGuideEndTime() - TimeUtil.GetCurentUnixTimeStamp(), 172790, 172800);
         var entry = Program.Newest("specialOfferEntry");
-        entry.AddComponent<FloatIAPGuideButton>(); // what the HUD prefab's entry carries
         GameWorld.Do("wait 1");
         Assert.Equal("50%", TextOf(entry.GetComponent<FloatIAPGuideButton>(), "offText"));
         int coins = CurrencyManager.CoinCount, hints = CurrencyManager.HintCount;
@@ -119,7 +128,6 @@ public class ShopTest
         GameWorld.Do("back", "wait 1", "back", "wait 3");
         Assert.Equal("Home", EngineHost.CurrentScene);
         var entry = Program.Newest("specialOffEntry");
-        entry.AddComponent<FloatIAPGuideButton>(); // what the Home scene's entry carries
 
         GameWorld.Do("wait 1", "click btn", "wait 1");
         Assert.NotNull(GameWorld.Find<IAPGuideDialog>());
@@ -156,22 +164,6 @@ public class ShopTest
     private static string TextOf(Component owner, string name)
     {
         return owner.GetComponentsInChildren<Text>().First(x => x.name == name).text;
-    }
-
-    /// <summary>
-    /// What the item prefabs hold and blank ones lack: MyTransform is the item's own, and the pack item's sprite lists.
-    /// </summary>
-    private static void HandShopItemsTheirPrefabParts()
-    {
-        var shop = Resources.Load<DialogBase>("Dialogs/ShopDialog");
-        var pack = typeof(ShopDialog).GetField("shopPackItemPrefab", Fields).GetValue(shop);
-        typeof(ShopPackItem).GetField("imageSprites", Fields).SetValue(pack, new Sprite[6]);
-        typeof(ShopPackItem).GetField("labelSprites", Fields).SetValue(pack, new Sprite[3]);
-        foreach (var name in new[] { "itemPrefab", "shopPackItemPrefab", "shopRemoveItemPrefab", "unlockAllLevelItemPrefab" })
-        {
-            var item = (Component)typeof(ShopDialog).GetField(name, Fields).GetValue(shop);
-            item.GetType().GetField("MyTransform").SetValue(item, item.transform);
-        }
     }
 
     /// <summary>
