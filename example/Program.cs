@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -12,9 +11,6 @@ using UnityEngine.UI;
 /// </summary>
 public static class Program
 {
-    // The Java layer's callbacks: only the Android-bridge stand-in or a test's own call sends these.
-    private static readonly string[] javaCallbackTargets = { "AndroidAdBridge", "PaymentController", "GiftCodeManager" };
-
     public static void Main(string[] args)
     {
         EngineHost.Reset(Path.Combine(Directory.GetCurrentDirectory(), "save"));
@@ -61,10 +57,6 @@ public static class Program
                 Click(Newest(words[1], true));
                 EngineHost.Step();
                 break;
-            case "send":
-                Send(Newest(words[1]), words[2], words.Length > 3 ? words[3] : null);
-                EngineHost.Step();
-                break;
             case "type":
                 TypeInto(Newest(words[1]), line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries).ElementAtOrDefault(2) ?? string.Empty);
                 EngineHost.Step();
@@ -80,7 +72,7 @@ public static class Program
                 EngineHost.Quit();
                 break;
             default:
-                Console.WriteLine("! commands: wait SECONDS, click NAME, send NAME METHOD [ARG], type NAME TEXT, back, list, quit");
+                Console.WriteLine("! commands: wait SECONDS, click NAME, type NAME TEXT, back, list, quit");
                 break;
         }
     }
@@ -130,27 +122,6 @@ public static class Program
         {
             handler.OnPointerClick(data);
         }
-    }
-
-    private static void Send(GameObject target, string method, string arg)
-    {
-        if (javaCallbackTargets.Contains(target.name))
-        {
-            throw new ArgumentException(target.name + " takes only the Java layer's callbacks");
-        }
-        foreach (var component in target.GetComponents<MonoBehaviour>())
-        {
-            var info = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-                .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
-            if (info != null)
-            {
-                object[] values = arg == null ? new object[0]
-                    : new[] { Convert.ChangeType(arg, info.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) };
-                info.Invoke(component, values);
-                return;
-            }
-        }
-        throw new ArgumentException("no public method " + method + " on " + target.name);
     }
 
     /// <summary>
