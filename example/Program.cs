@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -12,9 +11,6 @@ using UnityEngine.UI;
 /// </summary>
 public static class Program
 {
-    // The Java layer's callbacks: only the Android-bridge stand-in or a test's own call sends these.
-    private static readonly string[] javaCallbackTargets = { "AndroidAdBridge", "PaymentController", "GiftCodeManager" };
-
     public static void Main(string[] args)
     {
         EngineHost.Reset(Path.Combine(Directory.GetCurrentDirectory(), "save"));
@@ -61,15 +57,8 @@ public static class Program
                 Click(Newest(words[1], true));
                 EngineHost.Step();
                 break;
-            case "send":
-                Send(Newest(words[1]), words[2], words.Length > 3 ? words[3] : null);
-                EngineHost.Step();
-                break;
             case "type":
-                var field = Newest(words[1]).GetComponents<MonoBehaviour>().OfType<InputField>().First();
-                field.text = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries).ElementAtOrDefault(2) ?? string.Empty;
-                field.onValueChanged.Invoke(field.text);
-                field.onEndEdit.Invoke(field.text);
+                TypeInto(Newest(words[1]), line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries).ElementAtOrDefault(2) ?? string.Empty);
                 EngineHost.Step();
                 break;
             case "back":
@@ -83,7 +72,7 @@ public static class Program
                 EngineHost.Quit();
                 break;
             default:
-                Console.WriteLine("! commands: wait SECONDS, click NAME, send NAME METHOD [ARG], type NAME TEXT, back, list, quit");
+                Console.WriteLine("! commands: wait SECONDS, click NAME, type NAME TEXT, back, list, quit");
                 break;
         }
     }
@@ -135,25 +124,22 @@ public static class Program
         }
     }
 
-    private static void Send(GameObject target, string method, string arg)
+    /// <summary>
+    /// Types into an InputField, or sets a Slider's value (a number) as dragging it would.
+    /// </summary>
+    private static void TypeInto(GameObject target, string text)
     {
-        if (javaCallbackTargets.Contains(target.name))
+        var components = target.GetComponents<MonoBehaviour>();
+        var slider = components.OfType<Slider>().FirstOrDefault();
+        if (slider != null)
         {
-            throw new ArgumentException(target.name + " takes only the Java layer's callbacks");
+            slider.value = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+            return;
         }
-        foreach (var component in target.GetComponents<MonoBehaviour>())
-        {
-            var info = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-                .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
-            if (info != null)
-            {
-                object[] values = arg == null ? new object[0]
-                    : new[] { Convert.ChangeType(arg, info.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) };
-                info.Invoke(component, values);
-                return;
-            }
-        }
-        throw new ArgumentException("no public method " + method + " on " + target.name);
+        var field = components.OfType<InputField>().First();
+        field.text = text;
+        field.onValueChanged.Invoke(field.text);
+        field.onEndEdit.Invoke(field.text);
     }
 
     private static void List()
