@@ -7,22 +7,10 @@ public class GuideTest
 {
     const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
-    static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, Private).SetValue(target, value);
-    }
-
     static void Fresh()
     {
         GameWorld.Start();
         GameData.CheckUserGroup();
-    }
-
-    static GameObject Child(Component parent, string name)
-    {
-        var child = new GameObject(name);
-        child.transform.SetParent(parent.transform, false);
-        return child;
     }
 
     static string Saying()
@@ -95,10 +83,6 @@ public class GuideTest
         GameWorld.Do("click playButton", "wait 3");
 
         Assert.Equal("You can remove ads in the shop", Program.Newest("guideText").GetComponent<Text>().text);
-        // The bundle art that the blank shop prefab lacks.
-        var pack = typeof(ShopDialog).GetField("shopPackItemPrefab", Private).GetValue(Resources.Load<DialogBase>("Dialogs/ShopDialog"));
-        Set(pack, "imageSprites", new Sprite[6]);
-        Set(pack, "labelSprites", new Sprite[3]);
         GameWorld.Do("click fullScreenBtn", "wait 1");
         Assert.NotNull(GameWorld.Find<ShopDialog>());
         Assert.Null(GameWorld.Find<GuideTutorialDialog>());
@@ -126,9 +110,6 @@ public class GuideTest
         GameWorld.Do("click continueButton", "wait 21");
         Assert.Equal(ring, image.sprite);
         Assert.Null(GameWorld.Find<UseHintDialog>());
-        // The clue rows that the blank HintDialog prefab lacks.
-        var hints = Resources.Load<DialogBase>("Dialogs/HintDialog");
-        Set(hints, "items", new[] { Child(hints, "item").AddComponent<HintItem>() });
         GameWorld.Do("wait 10", "click confirmButton", "wait 1");
         Assert.Equal(1, GameData.LevelProgressInfo.useBrainCount);
     }

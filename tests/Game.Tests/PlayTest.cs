@@ -1,16 +1,10 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 public class PlayTest
 {
-    static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-    }
-
     // A player who has passed `passed` levels (the prefs GameData.Init reads at start).
     static void Start(int passed)
     {
@@ -18,21 +12,6 @@ public class PlayTest
         CPlayerPrefs.SetInt("max_passed_level", passed);
         CPlayerPrefs.SetInt("current_level", passed + 1);
         GameData.Init();
-
-        Set(Resources.Load<DialogBase>("Dialogs/LevelListDialog").GetComponentInChildren<LevelListItem>(), "stateSprites", new Sprite[2]);
-        var pack = Resources.Load<DialogBase>("Dialogs/ShopDialog").GetComponentInChildren<ShopPackItem>();
-        Set(pack, "imageSprites", new Sprite[6]);
-        Set(pack, "labelSprites", new Sprite[3]);
-        var clues = Resources.Load<DialogBase>("Dialogs/HintDialog");
-        Set(clues, "items", Enumerable.Range(0, 3).Select(i => Part<HintItem>(clues, "HintItem" + i)).ToArray());
-    }
-
-    // A blank object carrying T, placed inside a prefab as the prefab would hold it.
-    static T Part<T>(Component prefab, string name) where T : Component
-    {
-        var part = Resources.Load<T>(prefab.name + "/" + name);
-        part.transform.SetParent(prefab.transform, false);
-        return part;
     }
 
     // Home's play button, then the room's lock.
@@ -244,8 +223,7 @@ public class PlayTest
         GameWorld.Do("click pauseButton", "wait 1", "click levelListButton", "wait 2");
         Assert.Equal(new[] { true, true, true, false, false, false }, Open());
 
-        All<LevelListItem>().First(x => x.LevelOrder == 1).MyButton.onClick.Invoke();
-        GameWorld.Do("wait 3");
+        GameWorld.Do("click 1", "wait 3");
         Assert.Equal(1, PlayerPrefs.GetInt("current_level"));
         Assert.Equal("DOG", GameData.LevelProgressInfo.Answer);
 

@@ -114,7 +114,6 @@ public class SettingsTest
     public void LevelFeedback()
     {
         GameWorld.Start();
-        HandLevelPrefab();
         GameWorld.Do("click playButton", "wait 3", "click feedbackButton", "wait 1", "click likeButton", "wait 1");
         Assert.True(GameWorld.Logged("sendEvents(level_feedback, like, 1001)") && GameWorld.Logged("showToast(Thank you for your feedback!)"));
 
@@ -143,14 +142,4 @@ public class SettingsTest
         GameWorld.Do("click yesButton");
         Assert.True(EngineHost.QuitRequested);
         Assert.Contains("recordCurrentStatus", GameWorld.Since(mark));
-    }
-
-    /// <summary>What the first level's prefab holds: its input device (serialized arrays start empty).</summary>
-    static void HandLevelPrefab()
-    {
-        GameData.CheckUserGroup();
-        var view = Resources.Load<LevelView>("Scenes/Level_" + GameData.LevelProgressInfo.levelId);
-        var device = Object.Instantiate(view.transform.GetChild(0).gameObject, view.transform).AddComponent<InputDevice>();
-        typeof(LevelView).GetField("inputDevices", Private).SetValue(view, new[] { device });
-    }
-}
+    }}

@@ -1,14 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 public class ShopTest
 {
-    private const BindingFlags Fields = BindingFlags.NonPublic | BindingFlags.Instance;
-
     private class Heard
     {
         public readonly List<string> Skus = new List<string>();
@@ -96,7 +93,7 @@ public class ShopTest
     {
         GameWorld.Start();
         IapStrategy.AddVideoAdWactchCnt(); // as VideoController does after a rewarded video
-        EnterLevelWithItsLock();
+        GameWorld.Do("click playButton", "wait 3");
 
         var dialog = GameWorld.Find<IAPGuideDialog>();
         Assert.NotNull(dialog);
@@ -124,7 +121,7 @@ public class ShopTest
     {
         GameWorld.Start();
         IapStrategy.AddVideoAdWactchCnt();
-        EnterLevelWithItsLock();
+        GameWorld.Do("click playButton", "wait 3");
         GameWorld.Do("back", "wait 1", "back", "wait 3");
         Assert.Equal("Home", EngineHost.CurrentScene);
         var entry = Program.Newest("specialOffEntry");
@@ -164,18 +161,4 @@ public class ShopTest
     private static string TextOf(Component owner, string name)
     {
         return owner.GetComponentsInChildren<Text>().First(x => x.name == name).text;
-    }
-
-    /// <summary>
-    /// Plays the first level, its prefab holding the lock (InputDevice) a blank prefab lacks.
-    /// </summary>
-    private static void EnterLevelWithItsLock()
-    {
-        GameData.CheckUserGroup(false);
-        var level = Resources.Load<LevelView>("Scenes/Level_" + GameData.LevelProgressInfo.levelId);
-        var device = new GameObject("InputDevice").AddComponent<InputDevice>();
-        device.transform.SetParent(level.transform, false);
-        typeof(LevelView).GetField("inputDevices", Fields).SetValue(level, new[] { device });
-        GameWorld.Do("click playButton", "wait 3");
-    }
-}
+    }}

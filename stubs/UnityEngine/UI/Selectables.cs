@@ -63,7 +63,6 @@ namespace UnityEngine.UI
             get => m_Value;
             set { if (m_Value == value) return; m_Value = value; m_OnValueChanged.Invoke(value); }
         }
-        public SliderEvent onValueChanged { get => m_OnValueChanged; }
     }
 
     /// <summary>Setting text fires nothing here; the host's typing invokes the events.</summary>
