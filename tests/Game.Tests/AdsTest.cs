@@ -6,30 +6,14 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Rewarded videos, lucky spin, interstitials, welcome-back reward, cross-promotion. No ad loads here: the tests send the
-/// Java layer's AndroidAdBridge callbacks.
+/// Rewarded videos, lucky spin, interstitials, welcome-back reward, cross-promotion, as the Java layer's ad network
+/// and ad server answer them.
 /// </summary>
-public class AdsTest : IDisposable
+public class AdsTest
 {
     static AndroidAdBridge Java => AndroidAdBridge.Instance;
-    ChapterVO extra;
-
-    public void Dispose()
-    {
-        if (extra != null)
-        {
-            GameData.GetChapters().Remove(extra);
-        }
-    }
 
     static string TextOf(string name) => Program.Newest(name).GetComponent<Text>().text;
-
-    /// <summary>The Java layer after a video watched to the end.</summary>
-    static void Watched(string viewId)
-    {
-        Java.OnAdRewarded(viewId);
-        Java.OnAdClosed(viewId);
-    }
 
     static Button Btn(string name) => Program.Newest(name).GetComponent<Button>();
 
@@ -44,53 +28,42 @@ public class AdsTest : IDisposable
         GameWorld.Do("click playButton", "wait 3");
     }
 
-    /// <summary>30 levels until Dispose (the sample data has 6; the video gift starts at level 10).</summary>
-    void MoreLevels()
+    /// <summary>The lock, the answer's letter boxes, then LevelClearDialog.</summary>
+    static void Win()
     {
-        extra = new ChapterVO { Index = 9, StartOrder = 7, EndOrder = 30 };
-        extra.Levels.AddRange(Enumerable.Range(0, 24).Select(i => 1001 + i % 6));
-        GameData.GetChapters().Add(extra);
-    }
-
-    static void ShowLevelClear(int level)
-    {
-        DialogManager.ShowDialog(DialogType.LevelClearDialog, new LevelClearDialogContext(level, "", false, false, null, null));
-        GameWorld.Do("wait 6");
+        GameWorld.Do("click lock", "wait 1");
+        GameWorld.Do(GameData.LevelProgressInfo.Answer.Select(x => "click " + x).Append("wait 6").ToArray());
     }
 
     [Fact]
     public void FreeHintVideoGivesCoins()
     {
         EnterLevel(5);
-        // Off Android, AndroidAdBridge asks no Java class, so no video is ever ready: the HUD's free-hint button stays off.
-        Java.OnAdLoaded("4");
-        Assert.False(Btn("MyButton").interactable);
-
+        Assert.True(Btn("MyButton").interactable);
         int coins = CurrencyManager.CoinCount;
+        // a video that fails gives nothing
         Java.OnAdFailure("4");
         Java.OnAdClosed("4");
         Assert.Null(GameWorld.Find<FreeCoinsClamDialog>());
-        Watched("4");
-        GameWorld.Do("wait 1");
-        Assert.Equal("+30", TextOf("coinText"));
+
+        GameWorld.Do("click MyButton", "wait 1", "click affirmButton", "wait 3");
+        Assert.True(GameWorld.Logged("UnityAdBridge.showAd(4)"));
+        int reward = int.Parse(TextOf("coinText").Substring(1));
         GameWorld.Do("click clamButton", "wait 2");
-        Assert.Equal(coins + 30, CurrencyManager.CoinCount);
+        Assert.Equal(coins + reward, CurrencyManager.CoinCount);
         Assert.Null(GameWorld.Find<FreeCoinsClamDialog>());
+        Assert.False(Btn("MyButton").interactable);
     }
 
     [Fact]
     public void LevelClearVideoGiftsAndLuckySpin()
     {
-        EnterLevel(5);
-        MoreLevels();
         // chapter end: double coins, then on to the next level
-        ShowLevelClear(20);
-        Assert.False(Btn("watchVideoBtn").interactable);
-        Java.OnAdLoaded("3");
-        Assert.True(Btn("watchVideoBtn").interactable);
+        EnterLevel(10);
+        Win();
         int coins = CurrencyManager.CoinCount;
-        Watched("3");
-        GameWorld.Do("wait 1");
+        GameWorld.Do("click watchVideoBtn", "wait 3");
+        Assert.True(GameWorld.Logged("UnityAdBridge.showAd(3)"));
         Assert.Equal(coins + 32, CurrencyManager.CoinCount);
         GameWorld.Do("wait 6");
         Assert.Null(GameWorld.Find<LevelClearDialog>());
@@ -98,34 +71,27 @@ public class AdsTest : IDisposable
         // other levels, by chance: a coin gift (CLAIM) or the lucky spin (SPIN, OPEN); until both were seen
         for (bool coinGift = false, spin = false; !coinGift || !spin;)
         {
-            ShowLevelClear(12);
+            EnterLevel(12);
+            Win();
             bool claim = TextOf("reminderTextInVideoBtn") == "CLAIM";
-            coins = CurrencyManager.CoinCount;
             if (claim ? coinGift : spin)
             {
-                GameWorld.Find<LevelClearDialog>().CloseImmediate();
                 continue;
             }
-            Watched("1");
-            GameWorld.Do(claim ? "wait 4" : "wait 12");
+            coins = CurrencyManager.CoinCount;
+            GameWorld.Do("click watchVideoBtn", claim ? "wait 4" : "wait 14");
+            Assert.True(GameWorld.Logged("UnityAdBridge.showAd(1)"));
             coinGift |= claim;
             spin |= !claim;
             if (claim)
             {
                 Assert.Equal(coins + 25, CurrencyManager.CoinCount);
-                Assert.Null(GameWorld.Find<LevelClearDialog>());
                 continue;
             }
-            // the first spin is free
+            // the first spin is free, the second one a video
             int first = CurrencyManager.CoinCount - coins;
             Assert.Contains(first, Packs);
-            Assert.False(Btn("spinButton").interactable);
-            Java.OnAdLoaded("1");
-            Assert.True(Btn("spinButton").interactable);
-            GameWorld.Do("click spinButton", "wait 1"); // the Java layer has no video ready to show here
-            Assert.Equal("Ads Not Ready!", TextOf("toastText"));
-            Watched("1");
-            GameWorld.Do("wait 12");
+            GameWorld.Do("click spinButton", "wait 14");
             int second = CurrencyManager.CoinCount - coins - first;
             Assert.Contains(second, Packs);
             Assert.NotEqual(first, second);
@@ -140,30 +106,17 @@ public class AdsTest : IDisposable
     {
         GameWorld.Start();
         GameWorld.Do("click shopButton", "wait 1");
-        Assert.NotNull(GameWorld.Find<ShopDialog>());
-        Assert.False(Btn("watchButton").interactable);
-
         int coins = CurrencyManager.CoinCount;
-        Java.OnAdLoaded("6");
-        Assert.True(Btn("watchButton").interactable);
-        GameWorld.Do("click watchButton", "wait 1"); // the Java layer has no video ready to show here
-        Assert.Equal("Ads Not Ready", TextOf("toastText"));
-        Java.OnAdClosed("6");
-        Assert.Equal(coins, CurrencyManager.CoinCount);
-        Watched("6");
+        GameWorld.Do("click watchButton", "wait 3");
+        Assert.True(GameWorld.Logged("UnityAdBridge.showAd(6)"));
         Assert.Equal(coins + 25, CurrencyManager.CoinCount);
+        Assert.False(Btn("watchButton").interactable);
     }
 
     [Fact]
     public void InterstitialFollowsIntervalAndMultiples()
     {
-        EnterLevel(5);
-        MoreLevels();
-        // level 12 is due, but no interstitial is loaded: Next only asks for one
-        ShowLevelClear(12);
-        GameWorld.Do("click nextLevelButton", "wait 2");
-        Assert.False(Reg.IsShowInterstitialAd);
-        Assert.Equal(0, CPlayerPrefs.GetInt("last_show_interstial_time"));
+        GameWorld.Start();
         // every 50th level up to 10, every 3rd up to 30, each up to 100, none after; 60 s apart
         int[] levels = { 10, 11, 12, 13, 30, 31, 100, 101 };
         Assert.Equal(new[] { false, false, true, false, true, true, true, false }, levels.Select(UserStrategy.ShouldShowInterstialAd));
@@ -192,25 +145,23 @@ public class AdsTest : IDisposable
     }
 
     [Fact]
-    public void CrossPromotionWithoutOffersShowsNothing()
+    public void CrossPromotionAfterTheLastLevelOpensTheOffersStore()
     {
-        EnterLevel(5);
-        MoreLevels();
-        // as MainControlller.PreLoadFloatVideoAds and PreLoadInHouseAdsInFinal would
-        GameData.CurrentLevel = 23;
-        var floatAd = FloatVideoAd.createObject(null);
-        GameWorld.Do("wait 1");
-        Assert.False(floatAd.activeSelf);
-        GameData.CurrentLevel = 30;
-        var largeImg = new InHouseAdLargeImg();
-        Assert.False(largeImg.preload());
-        Assert.Null(largeImg.adContent);
-        int mark = EngineHost.Log.Count;
-        DialogManager.ShowDialog(DialogType.LevelClearDialog,
-            new LevelClearDialogContext(30, "", true, false, floatAd.GetComponent<FloatVideoAd>(), largeImg));
-        GameWorld.Do("wait 6");
-        Assert.DoesNotContain("[Exception]", GameWorld.Since(mark));
-        Assert.Null(GameWorld.Find<InHouseAdDialog>());
-        Assert.Empty(Directory.GetFiles(Application.persistentDataPath, "vdad_*"));
+        GameWorld.Start();
+        GameData.MaxPassedLevel = 11;
+        GameData.CurrentLevel = 12;
+        // the ad server's offers, as the host puts them in the save folder, with their pictures
+        string picture = Path.Combine(Application.persistentDataPath, "offer.png");
+        File.WriteAllBytes(picture, new byte[] { 137, 80, 78, 71 });
+        string offer = "{\"weight\":50,\"appId\":APP,\"adType\":2,\"pkg\":\"com.example.APP\",\"imgUrl\":\"" + new Uri(picture) +
+            "\",\"callToAction\":\"Play Now\",\"link\":\"market://details?id=com.example.APP\"}";
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, "transfer_flow_ads.json"),
+            "{\"offers\":[" + offer.Replace("APP", "172") + "," + offer.Replace("APP", "192") + "]}");
+        GameWorld.Do("click playButton", "wait 3");
+        Win();
+        Assert.NotNull(GameWorld.Find<InHouseAdDialog>());
+        GameWorld.Do("click playBtn");
+        Assert.True(GameWorld.Logged("Utility.openInMarketWithUrl(market://details?id=com.example.1"));
+        Assert.Single(Directory.GetFiles(Application.persistentDataPath, "vdad_*"));
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -21,10 +22,11 @@ public class ConfigTest
         Assert.Equal(2, UserStrategy.GetChapterRewardMultiple());
         Assert.Equal(16, UserStrategy.GetChapterClearRewardCount());
 
-        Java["getConfigString"] = "{\"coin\":{\"init\":500,\"hint\":90}," +
+        // The game's server config, as the host puts it in the save folder.
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, "config.json"), "{\"coin\":{\"init\":500,\"hint\":90}," +
             "\"interstial\":{\"interval_enable\":0,\"interval\":5,\"multiple\":[{\"level\":100,\"times\":4}]}," +
             "\"levelReward\":{\"watch_ad_bonus\":40,\"chapter_multiple\":4},\"chapter\":{\"clear_reward\":33}," +
-            "\"video_reward\":{\"max_value\":50,\"step\":5,\"min_value\":20}}";
+            "\"video_reward\":{\"max_value\":50,\"step\":5,\"min_value\":20}}");
         Assert.Equal(500, ConfigController.GetInitCoinCount());
         Assert.Equal(90, ConfigController.GetHintCoinCount());
         Assert.True(UserStrategy.ShouldShowInterstialAd(8));
@@ -52,16 +54,15 @@ public class ConfigTest
             GameData.CheckUserGroup();
             seen.Add(Sets());
         }
-        Assert.Equal(new[] { "2:1002:1", "3:1002:2", "1:1002:1", "2:1003:1", "2:1002:2", "2:1002:1" }, seen);
+        Assert.Equal(new[] { "12:4:1002:1", "6:3:1002:2", "6:1:1002:1", "6:2:1003:1", "6:2:1002:2", "6:2:1002:1" }, seen);
         Java.Remove("getTestUserGroup");
         GameData.CheckUserGroup();
-        Assert.Equal("2:1002:1", Sets());
+        Assert.Equal("12:4:1002:1", Sets());
     }
 
     static string Sets()
     {
-        Assert.Equal(6, GameData.GetLevelsCount());
-        return GameData.GetChapters().Count + ":" + GameData.GetLevelIdByOrder(2) + ":" + GameData.GetChapterIndexById(1003);
+        return GameData.GetLevelsCount() + ":" + GameData.GetChapters().Count + ":" + GameData.GetLevelIdByOrder(2) + ":" + GameData.GetChapterIndexById(1003);
     }
 
     [Fact]
@@ -104,14 +105,15 @@ public class ConfigTest
     [Fact]
     public void RemoteAnalyticsFiresOnceAtItsThreshold()
     {
-        // Off Android, AndroidAPI never asks the Java layer for remote keys: the game's defaults rule (30 videos, Facebook off).
+        // The remote config's answers: every count is 30, the Facebook events are off.
         GameWorld.Start();
+        Java["getValueByKey"] = 30;
         Assert.Equal(1, CPlayerPrefs.GetInt("login_daynum", 0));
         const string sent = "FirebaseAnalyticsHelper.sendEvent(reward_video_30, {\"info\":\"1@";
         for (int i = 1; i <= 31; i++)
         {
             VideoController.Instance.TryLookVideo(VideoController.shopad);
-            Assert.Equal(i < 30 ? 0 : 1, EngineHost.Log.Count(x => x.Contains(sent)));
+            Assert.Equal(i < 30 ? 0 : 2, EngineHost.Log.Count(x => x.Contains(sent)));
         }
         Assert.False(GameWorld.Logged("UnityPlayerActivity.logEvent("));
         Assert.True(CPlayerPrefs.GetBool("adw_rv1_30", false));

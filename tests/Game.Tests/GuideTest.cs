@@ -1,3 +1,4 @@
+using System.IO;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -78,9 +79,12 @@ public class GuideTest
     {
         Fresh();
         GameData.Win(1);
-        // LevelClearDialog sets it once an interstitial has been shown.
-        Reg.IsShowInterstitialAd = true;
-        GameWorld.Do("click playButton", "wait 3");
+        // the game's server config: an interstitial after each level up to 10
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, "config.json"),
+            "{\"interstial\":{\"interval_enable\":0,\"multiple\":[{\"level\":10,\"times\":1}]}}");
+        GameWorld.Do("click playButton", "wait 3", "click lock", "click K", "click E", "click Y", "wait 6");
+        GameWorld.Do("click nextLevelButton", "wait 3");
+        Assert.True(GameWorld.Logged("UnityAdBridge.showAd(2)"));
 
         Assert.Equal("You can remove ads in the shop", Program.Newest("guideText").GetComponent<Text>().text);
         GameWorld.Do("click fullScreenBtn", "wait 1");

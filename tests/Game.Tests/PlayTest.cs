@@ -98,11 +98,13 @@ public class PlayTest
     [Fact]
     public void NextOnTheLastLevelGoesToTheLevelList()
     {
-        Start(5);
+        Start(11);
         EnterLevel();
 
         Tap("PIANO");
-        GameWorld.Do("wait 4", "click nextLevelButton", "wait 2");
+        GameWorld.Do("wait 4");
+        Assert.Null(GameWorld.Find<InHouseAdDialog>()); // the ad server has no offers
+        GameWorld.Do("click nextLevelButton", "wait 2");
         Assert.Equal("Main", EngineHost.CurrentScene);
         Assert.NotNull(GameWorld.Find<LevelListDialog>());
         Assert.DoesNotContain("[Exception]", string.Join("\n", EngineHost.Log));
@@ -221,7 +223,7 @@ public class PlayTest
         Start(2);
         EnterLevel();
         GameWorld.Do("click pauseButton", "wait 1", "click levelListButton", "wait 2");
-        Assert.Equal(new[] { true, true, true, false, false, false }, Open());
+        Assert.Equal(Enumerable.Range(1, 12).Select(x => x <= 3), Open());
 
         GameWorld.Do("click 1", "wait 3");
         Assert.Equal(1, PlayerPrefs.GetInt("current_level"));

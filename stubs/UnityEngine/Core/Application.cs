@@ -7,7 +7,7 @@ namespace UnityEngine
     public static class Application
     {
         public static string persistentDataPath { get; internal set; } = "";
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+        public static RuntimePlatform platform => RuntimePlatform.Android;
         public static string version => "1.0";
         public static int targetFrameRate { get; set; } = -1;
         public static void Quit() => EngineHost.Quit();

@@ -30,6 +30,7 @@ namespace UnityEngine
             QuitRequested = false;
             LaunchUrl = null;
             AndroidJavaObject.TestAnswers.Clear();
+            AndroidJavaObject.loadedAds.Clear();
             Time.Reset();
             Input.pressed.Clear();
             Input.down.Clear();
