@@ -54,7 +54,8 @@ public static class Program
                 EngineHost.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
                 break;
             case "click":
-                Click(Newest(words[1], true));
+                Click(Newest(line.Split(' ', 2)[1].Trim(), true));
+                EngineHost.Tap();
                 EngineHost.Step();
                 break;
             case "type":

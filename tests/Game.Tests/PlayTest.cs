@@ -214,7 +214,7 @@ public class PlayTest
         Assert.True(Room("match").activeSelf);
 
         GameWorld.Do("click candle", "wait 1");
-        Assert.False(Room("match").activeSelf);
+        Assert.Null(Room("match").GetComponent<Canvas>()); // moved to the wick, out of the bag's layer
     }
 
     [Fact]

@@ -41,14 +41,15 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>No real input: keys come from EngineHost.PressKey, the mouse never moves or clicks.</summary>
+    /// <summary>No real input: keys come from EngineHost.PressKey, a finger's tap from EngineHost.Tap; the mouse never moves.</summary>
     public static class Input
     {
         internal static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
+        internal static bool tapPressed, tapped;
 
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetMouseButtonDown(int button) => false;
-        public static bool GetMouseButtonUp(int button) => false;
+        public static bool GetMouseButtonDown(int button) => button == 0 && tapped;
+        public static bool GetMouseButtonUp(int button) => button == 0 && tapped;
         public static Vector3 mousePosition => Vector3.zero;
         public static bool multiTouchEnabled { get; set; } = true;
 
@@ -56,9 +57,15 @@ namespace UnityEngine
         {
             down.UnionWith(pressed);
             pressed.Clear();
+            tapped = tapPressed;
+            tapPressed = false;
         }
 
-        internal static void EndFrame() => down.Clear();
+        internal static void EndFrame()
+        {
+            down.Clear();
+            tapped = false;
+        }
     }
 
     public static class Debug

@@ -34,6 +34,7 @@ namespace UnityEngine
             Time.Reset();
             Input.pressed.Clear();
             Input.down.Clear();
+            Input.tapPressed = false;
             Application.persistentDataPath = persistentDataPath;
             Directory.CreateDirectory(persistentDataPath);
             PlayerPrefs.Reload();
@@ -57,6 +58,8 @@ namespace UnityEngine
         }
 
         public static void PressKey(KeyCode key) => Input.pressed.Add(key);
+        /// <summary>A finger's tap: in the next frame Input.GetMouseButtonDown(0) and GetMouseButtonUp(0) answer true.</summary>
+        public static void Tap() => Input.tapPressed = true;
         public static void Pause(bool paused) => Engine.CallAll("OnApplicationPause", paused);
 
         public static void Quit()
