@@ -19,10 +19,14 @@ public class AdsTest
 
     static readonly int[] Packs = { 5, 20, 30, 40, 50, 70, 100 };
 
-    /// <summary>A returning player's level, entered from Home.</summary>
-    static void EnterLevel(int level)
+    /// <summary>A returning player's level, entered from Home; with the ad server's offers in the save folder.</summary>
+    static void EnterLevel(int level, bool offers = false)
     {
         GameWorld.Start();
+        if (offers)
+        {
+            WriteOffers();
+        }
         GameData.MaxPassedLevel = level - 1;
         GameData.CurrentLevel = level;
         GameWorld.Do("click playButton", "wait 3");
@@ -144,24 +148,37 @@ public class AdsTest
         Assert.Null(GameWorld.Find<FreeCoinsClamDialog>());
     }
 
+    /// <summary>The ad server's offers, as the host puts them in the save folder, with their pictures and videos.</summary>
+    static void WriteOffers()
+    {
+        string picture = Path.Combine(Application.persistentDataPath, "offer.png");
+        File.WriteAllBytes(picture, new byte[] { 137, 80, 78, 71 });
+        string video = Path.Combine(Application.persistentDataPath, "offer.mp4");
+        File.WriteAllBytes(video, new byte[] { 0, 0, 0, 24 });
+        string offer = "{\"weight\":50,\"appId\":APP,\"adType\":2,\"pkg\":\"com.example.APP\",\"imgUrl\":\"" + new Uri(picture) +
+            "\",\"videoUrl\":\"" + new Uri(video) + "\",\"callToAction\":\"Play Now\",\"link\":\"market://details?id=com.example.APP\"}";
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, "transfer_flow_ads.json"),
+            "{\"offers\":[" + offer.Replace("APP", "172") + "," + offer.Replace("APP", "192") + "]}");
+    }
+
     [Fact]
     public void CrossPromotionAfterTheLastLevelOpensTheOffersStore()
     {
-        GameWorld.Start();
-        GameData.MaxPassedLevel = 11;
-        GameData.CurrentLevel = 12;
-        // the ad server's offers, as the host puts them in the save folder, with their pictures
-        string picture = Path.Combine(Application.persistentDataPath, "offer.png");
-        File.WriteAllBytes(picture, new byte[] { 137, 80, 78, 71 });
-        string offer = "{\"weight\":50,\"appId\":APP,\"adType\":2,\"pkg\":\"com.example.APP\",\"imgUrl\":\"" + new Uri(picture) +
-            "\",\"callToAction\":\"Play Now\",\"link\":\"market://details?id=com.example.APP\"}";
-        File.WriteAllText(Path.Combine(Application.persistentDataPath, "transfer_flow_ads.json"),
-            "{\"offers\":[" + offer.Replace("APP", "172") + "," + offer.Replace("APP", "192") + "]}");
-        GameWorld.Do("click playButton", "wait 3");
+        EnterLevel(24, true);
         Win();
         Assert.NotNull(GameWorld.Find<InHouseAdDialog>());
         GameWorld.Do("click playBtn");
         Assert.True(GameWorld.Logged("Utility.openInMarketWithUrl(market://details?id=com.example.1"));
         Assert.Single(Directory.GetFiles(Application.persistentDataPath, "vdad_*"));
+    }
+
+    [Fact]
+    public void FloatVideoAdOnLevel23OpensTheOffersStore()
+    {
+        EnterLevel(23, true);
+        Win();
+        Assert.True(GameWorld.Logged("AnalyticsHelper.sendEvents(ig_float_ads, show, "));
+        GameWorld.Do("click callToAction");
+        Assert.True(GameWorld.Logged("Utility.openInMarketWithUrl(market://details?id=com.example.1"));
     }
 }

@@ -54,10 +54,10 @@ public class ConfigTest
             GameData.CheckUserGroup();
             seen.Add(Sets());
         }
-        Assert.Equal(new[] { "12:4:1002:1", "6:3:1002:2", "6:1:1002:1", "6:2:1003:1", "6:2:1002:2", "6:2:1002:1" }, seen);
+        Assert.Equal(new[] { "24:8:1002:1", "6:3:1002:2", "6:1:1002:1", "6:2:1003:1", "6:2:1002:2", "6:2:1002:1" }, seen);
         Java.Remove("getTestUserGroup");
         GameData.CheckUserGroup();
-        Assert.Equal("12:4:1002:1", Sets());
+        Assert.Equal("24:8:1002:1", Sets());
     }
 
     static string Sets()

@@ -98,7 +98,7 @@ public class PlayTest
     [Fact]
     public void NextOnTheLastLevelGoesToTheLevelList()
     {
-        Start(11);
+        Start(23);
         EnterLevel();
 
         Tap("PIANO");
@@ -223,7 +223,7 @@ public class PlayTest
         Start(2);
         EnterLevel();
         GameWorld.Do("click pauseButton", "wait 1", "click levelListButton", "wait 2");
-        Assert.Equal(Enumerable.Range(1, 12).Select(x => x <= 3), Open());
+        Assert.Equal(Enumerable.Range(1, 24).Select(x => x <= 3), Open());
 
         GameWorld.Do("click 1", "wait 3");
         Assert.Equal(1, PlayerPrefs.GetInt("current_level"));

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Video.VideoPlayer (headless): holds its settings; nothing is decoded, so it never gets prepared or reaches a loop point.
+// Stand-in for UnityEngine.Video.VideoPlayer (headless): holds its settings; nothing is decoded. Prepare() of a url that
+// names an existing file sends prepareCompleted on the next frame; it never reaches a loop point.
 namespace UnityEngine.Video
 {
     public class VideoPlayer : Behaviour
@@ -14,7 +15,13 @@ namespace UnityEngine.Video
         public bool isLooping { get; set; }
         public RenderTexture targetTexture { get; set; }
 
-        public void Prepare() { }
+        public void Prepare()
+        {
+            if (System.IO.File.Exists(url))
+            {
+                EngineHost.RunOnNextFrame(() => prepareCompleted?.Invoke(this));
+            }
+        }
         public void Play() { }
         public void Stop() { }
     }
