@@ -1,8 +1,11 @@
 // Stand-in for the Unity player's host side (headless; no Unity API): scenes from their view files, reset, frames, keys, pause/quit, the log.
+// The main thread has a SynchronizationContext, as Unity's has: what is posted to it (a WebClient's completion) runs on the main
+// thread in the next frame, and a frame first waits, for no more than a few real seconds, for the operations started under it to end.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 
 namespace UnityEngine
 {
@@ -10,6 +13,8 @@ namespace UnityEngine
     {
         static readonly List<(string name, AsyncOperation op)> pendingScenes = new List<(string, AsyncOperation)>();
         static List<Action> queued = new List<Action>();
+        static readonly object queueLock = new object();
+        static MainThreadContext context;
 
         public static List<string> Log { get; } = new List<string>();
         public static string LaunchUrl { get; set; }
@@ -25,7 +30,9 @@ namespace UnityEngine
             Engine.Clear();
             Resources.Clear();
             pendingScenes.Clear();
-            queued.Clear();
+            lock (queueLock) queued.Clear();
+            context = new MainThreadContext();
+            SynchronizationContext.SetSynchronizationContext(context);
             CurrentScene = null;
             QuitRequested = false;
             LaunchUrl = null;
@@ -47,8 +54,13 @@ namespace UnityEngine
         /// <summary>One frame: queued actions, Start, Update, FixedUpdate, coroutines, Invoke, DOTween, end of frame, destroys, scene loads.</summary>
         public static void Step(float dt = 1f / 60)
         {
-            var due = queued;
-            queued = new List<Action>();
+            context?.WaitForOperations();
+            List<Action> due;
+            lock (queueLock)
+            {
+                due = queued;
+                queued = new List<Action>();
+            }
             Engine.Frame(dt, due);
         }
 
@@ -69,7 +81,10 @@ namespace UnityEngine
         }
 
         public static IEnumerable<GameObject> AllGameObjects() => Engine.objects.Where(g => !g.destroyed).ToArray();
-        public static void RunOnNextFrame(Action action) => queued.Add(action);
+        public static void RunOnNextFrame(Action action)
+        {
+            lock (queueLock) queued.Add(action);
+        }
 
         internal static void Write(string line)
         {
@@ -111,6 +126,30 @@ namespace UnityEngine
             roots.ForEach(Engine.MakeLive);
             foreach (var g in roots)
                 if (g.activeSelf) Engine.Activate(g);
+        }
+
+        /// <summary>The main thread's context: Post queues for the next frame; the operations started under it are counted.</summary>
+        sealed class MainThreadContext : SynchronizationContext
+        {
+            static readonly TimeSpan HoldLimit = TimeSpan.FromSeconds(5);
+            int running;
+            DateTime holdUntil;
+
+            public override SynchronizationContext CreateCopy() => this;
+            public override void OperationStarted()
+            {
+                holdUntil = DateTime.UtcNow + HoldLimit;
+                Interlocked.Increment(ref running);
+            }
+            public override void OperationCompleted() => Interlocked.Decrement(ref running);
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                if (context == this) RunOnNextFrame(() => d(state));
+            }
+
+            internal void WaitForOperations() =>
+                SpinWait.SpinUntil(() => Volatile.Read(ref running) == 0 || DateTime.UtcNow >= holdUntil);
         }
     }
 }
