@@ -135,7 +135,6 @@ namespace UnityEngine
             int running;
             DateTime holdUntil;
 
-            public override SynchronizationContext CreateCopy() => this;
             public override void OperationStarted()
             {
                 holdUntil = DateTime.UtcNow + HoldLimit;
