@@ -239,7 +239,7 @@ public class GameData
 
     public static bool TryGotoLevel(int levelOrder)
     {
-        int maxLevel = Mathf.Max(gameVO.NumberOfLevels, MaxPassedLevel + 1);
+        int maxLevel = UserStrategy.IsUnlockAllLevelsEnable() ? gameVO.NumberOfLevels : Mathf.Min(gameVO.NumberOfLevels, MaxPassedLevel + 1);
         if (levelOrder > maxLevel)
         {
             return false;

@@ -81,11 +81,14 @@ public class PlayTest
         GameWorld.Do("wait 4");
         Assert.Equal(2, PlayerPrefs.GetInt("max_passed_level"));
         Assert.Equal(3, CacheUtil.Load<LevelProgressInfo>("levelp.dat").LevelOrder);
-        // The reward (the answer's length) is paid by Initialize on a first pass and again by DoOpenAction, as the game does.
-        Assert.Equal(coins + 2 * 3, PlayerPrefs.GetInt("user_coin_count"));
+        // The reward (the answer's length) is paid once, on a first pass.
+        Assert.Equal(coins + 3, PlayerPrefs.GetInt("user_coin_count"));
         Assert.NotNull(GameWorld.Find<LevelClearDialog>());
         Assert.Contains("sendRealTimeEvents(level_finish, L0002_1002, 0@0)", GameWorld.Since(mark));
         Assert.DoesNotContain("[Exception]", GameWorld.Since(mark));
+        // no video gift before level 10, even when a level-clear video loads meanwhile
+        AndroidAdBridge.Instance.OnAdLoaded("1");
+        Assert.False(Room("watchVideoBtn").activeSelf);
 
         // A repeated letter is typed by tapping its box again.
         GameWorld.Do("click nextLevelButton", "wait 3", "click lock", "wait 1");
@@ -225,13 +228,24 @@ public class PlayTest
         GameWorld.Do("click pauseButton", "wait 1", "click levelListButton", "wait 2");
         Assert.Equal(Enumerable.Range(1, 24).Select(x => x <= 3), Open());
 
+        Assert.False(GameData.TryGotoLevel(10));
+
         GameWorld.Do("click 1", "wait 3");
         Assert.Equal(1, PlayerPrefs.GetInt("current_level"));
         Assert.Equal("DOG", GameData.LevelProgressInfo.Answer);
+        // a level passed before pays no reward again
+        int coins = CurrencyManager.CoinCount;
+        GameWorld.Do("click pauseButton", "wait 1", "click levelListButton", "wait 2", "click 2", "wait 3", "click lock", "wait 1");
+        Tap("KEY");
+        GameWorld.Do("wait 4");
+        Assert.Equal(coins, CurrencyManager.CoinCount);
+        Assert.NotNull(GameWorld.Find<LevelClearDialog>());
 
         UserStrategy.SetIsUnlockAllLevelsEnable(true);
-        GameWorld.Do("click pauseButton", "wait 1", "click levelListButton", "wait 2");
+        GameWorld.Do("click levelListButton", "wait 2");
         Assert.All(Open(), Assert.True);
+        GameWorld.Do("click 20", "wait 3");
+        Assert.Equal(20, PlayerPrefs.GetInt("current_level"));
     }
 
     [Fact]

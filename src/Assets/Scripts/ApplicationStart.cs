@@ -60,12 +60,13 @@ public class ApplicationStart:MonoSingleton<ApplicationStart>
         return uri.Query.TrimStart(new char[] { '?' })
                    .Split(new char[] { '&', ';' }, StringSplitOptions.RemoveEmptyEntries)
                    .Select((string parameter) => parameter.Split(new char[] { '=' }, StringSplitOptions.RemoveEmptyEntries))
+                   .Where(parts => parts.Length > 0)
                    .GroupBy(parts => parts[0],
                         parts => (parts.Length <= 2) ?
                             ((parts.Length <= 1) ? string.Empty : parts[1]) : string.Join("=", parts, 1, parts.Length - 1))
                    .ToDictionary(
                         grouping => grouping.Key,
-                        grouping => string.Join(",", grouping.ToArray())
+                        grouping => string.Join(",", grouping.Select(Uri.UnescapeDataString))
                    );
     }
 

@@ -75,7 +75,6 @@ public static class CurrencyManager
         if (BombCount < 0)
         {
             BombCount = 0;
-            return;
         }
 
         CPlayerPrefs.SetInt("user_free_bomb_count", BombCount);
@@ -98,7 +97,6 @@ public static class CurrencyManager
         if (HintCount < 0)
         {
             HintCount = 0;
-            return;
         }
 
         CPlayerPrefs.SetInt("user_free_hint_count", HintCount);

@@ -123,7 +123,7 @@ public class SpinRewardDialog : DialogBase<SpinRewardDialogContext> {
   private void RemoveSmallCoinsChance() {
     for (var i = 0; i < itemValues.Count; i++) {
       var itemValue = itemValues[i];
-      if (itemValue.itemType == SpinRewardItemType.CoinPack && itemValue.itemValue == 10) {
+      if (itemValue.itemType == SpinRewardItemType.CoinPack && itemValue.itemValue <= 10) {
         itemValue.chance = 0;
         itemValues[i] = itemValue;
       }

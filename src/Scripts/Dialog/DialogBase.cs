@@ -34,6 +34,10 @@ public abstract class DialogBase : MonoBehaviour
         {
             canvas.sortingLayerName = "UI";
         }
+        else
+        {
+            canvas.sortingLayerName = sortingLayerName;
+        }
 
         if (null != viewRectTransform)
         {
@@ -196,6 +200,7 @@ public abstract class DialogBase : MonoBehaviour
 
     protected virtual void DoCloseAction()
     {
+        tweener.Kill();
         tweener = DOTween.Sequence();
         tweener.Append(canvasGroup.DOFade(0, 0.1f)).OnComplete(DidClose)
             .Join(viewRectTransform.DOScale(0, 0.15f)).SetUpdate(true);

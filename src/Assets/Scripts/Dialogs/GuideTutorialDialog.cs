@@ -7,7 +7,7 @@ public class GuideTutorialDialogContext : DialogContext
 {
     public GuideTutorialDialogContext(IGuideObject obj, Vector3 maskPosition, Vector3? handPosition,
         Vector3? target = null, float maskScaleValue = 3, string from = null, string guideText = null,
-        Action callBack = null) : base(null)
+        Action callBack = null) : base(from)
     {
         Object = obj;
         MaskPosition = maskPosition;

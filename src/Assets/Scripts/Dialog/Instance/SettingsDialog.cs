@@ -110,11 +110,11 @@ public class SettingsDialog : DialogBase<DialogContext> {
   public void OnBtnSoundSwitcherClicked() {
     if (GameOptions.Instance.IsBtnSoundOn) {
       GameOptions.Instance.IsBtnSoundOn = false;
-      UserBehaviorUtil.TrackUserBehavior("setting", "sound_on", true);
+      UserBehaviorUtil.TrackUserBehavior("setting", "sound_off", true);
       FirebaseAnalyticsUtil.recordUserBehavior("Setting_sound_off");
     } else {
       GameOptions.Instance.IsBtnSoundOn = true;
-      UserBehaviorUtil.TrackUserBehavior("setting", "sound_off", true);
+      UserBehaviorUtil.TrackUserBehavior("setting", "sound_on", true);
       FirebaseAnalyticsUtil.recordUserBehavior("Setting_sound_on");
     }
     UpdateSwitcherState();

@@ -32,6 +32,8 @@ public class TextUpdateAnimation : MonoBehaviour
     public void StartEffect(string textToDisplay, System.Action dismissCallback = null)
     {
         words = textToDisplay;
+        currentPos = 0;
+        timer = 0;
         didDissmissAction = dismissCallback;
         isActive = true;
     }
@@ -45,7 +47,7 @@ public class TextUpdateAnimation : MonoBehaviour
             {
                 timer = 0;
                 currentPos++;
-                myText.text = words.Substring(0, currentPos);
+                myText.text = words.Substring(0, Mathf.Min(currentPos, words.Length));
 
                 if (currentPos >= words.Length)
                 {

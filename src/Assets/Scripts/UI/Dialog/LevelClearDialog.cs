@@ -124,6 +124,7 @@ public class LevelClearDialog : DialogBase<LevelClearDialogContext>
         {
             rewardText.gameObject.SetActive(false);
         }
+        willAddDiamonds = 0;
 
 
         FirebaseAnalyticsUtil.recordUserBehavior("Finish_show");
@@ -354,6 +355,10 @@ public class LevelClearDialog : DialogBase<LevelClearDialogContext>
         animTweener.Join(feedbackButton.transform.DOScale(Vector3.one, 0.1f));
         animTweener.AppendCallback(() =>
         {
+            if (willAddDiamonds == 0)
+            {
+                return;
+            }
             PlayAddDiamondsAnim(willAddDiamonds, () =>
                 {
                     if (rewardText != null)
@@ -370,7 +375,7 @@ public class LevelClearDialog : DialogBase<LevelClearDialogContext>
         var number = currentLevelOrder - 1;
         animTweener.Join(
             DOTween.To(() => { return number; },
-                       (x) => { number = x; nextLevelText.text = number.ToString(); },
+                       (x) => { number = x; levelText.text = number.ToString(); },
                        currentLevelOrder, 0.6f));
 
         animTweener.AppendInterval(this.willAddDiamonds * 0.1f);
@@ -564,7 +569,7 @@ public class LevelClearDialog : DialogBase<LevelClearDialogContext>
 
     private void AdLoaded()
     {
-        if (isDestroy || isAdRewarded)
+        if (isDestroy || isAdRewarded || !isShowAdBtn)
         {
             return;
         }

@@ -74,7 +74,7 @@ public class NewIdeaDialog : DialogBase<NewIdeaDialogContext> {
 
     //验证邮箱
     private bool IsValidEmail(string email) {
-        return Regex.IsMatch(email, @"\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*");
+        return Regex.IsMatch(email, @"^\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*$");
     }
 
     public void OnCloseClicked() {

@@ -111,7 +111,7 @@ public class LevelListDialog : DialogBase<LevelListDialogContext>, IPointerDownH
     /// </summary>
     /// <param name="eventData"></param>
     public void OnPointerDown(PointerEventData eventData) {
-        Vector2 screenPoint = Camera.main.WorldToScreenPoint(Input.mousePosition);
+        Vector2 screenPoint = Input.mousePosition;
         startPointX = screenPoint.x;
     }
     /// <summary>
@@ -119,7 +119,7 @@ public class LevelListDialog : DialogBase<LevelListDialogContext>, IPointerDownH
     /// </summary>
     /// <param name="eventData"></param>
     public void OnPointerUp(PointerEventData eventData) {
-        Vector2 screenPoint = Camera.main.WorldToScreenPoint(Input.mousePosition);
+        Vector2 screenPoint = Input.mousePosition;
         endPointX = screenPoint.x;
         float deltX = endPointX - startPointX;
         if (Mathf.Abs(deltX) > 1000.0f) {
@@ -141,7 +141,7 @@ public class LevelListDialog : DialogBase<LevelListDialogContext>, IPointerDownH
                 CurIndex++;
             }
         } else if (direction == MoveDirection.Right) {
-            if (CurIndex > 1 && CurIndex < paginalCount + 1) {
+            if (CurIndex > 1) {
                 CurIndex--;
             }
         }
@@ -178,8 +178,10 @@ public class LevelListDialog : DialogBase<LevelListDialogContext>, IPointerDownH
     private void ShowLeftAndRightButton() {
         if (CurIndex > paginalCount) {
             rightButton.gameObject.SetActive(false);
+            leftButton.gameObject.SetActive(true);
         } else if (CurIndex <= 1) {
             leftButton.gameObject.SetActive(false);
+            rightButton.gameObject.SetActive(true);
         } else {
             leftButton.gameObject.SetActive(true);
             rightButton.gameObject.SetActive(true);
