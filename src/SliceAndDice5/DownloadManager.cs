@@ -44,6 +44,7 @@ public class DownloadManager
 
     public void OnDownloadCompleted (object sender, AsyncCompletedEventArgs e)
     {
+        ((WebClient)sender).Dispose();
         if (e == null || e.Error == null)
         {
             File.Move(localFile + TMP, localFile);

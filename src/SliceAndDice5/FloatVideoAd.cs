@@ -116,6 +116,7 @@ public class FloatVideoAd : MonoBehaviour
         {
             videoPlayer.prepareCompleted -= OnVideoPrepared;
             videoPlayer.loopPointReached -= OnEndReached;
+            Destroy(videoPlayer.targetTexture);
         }       
     }
     #endregion

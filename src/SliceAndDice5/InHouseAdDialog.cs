@@ -53,6 +53,10 @@ public class InHouseAdDialog : DialogBase<InHouseAdDialogContext>
     {
         WWW www = new WWW(url);
         yield return www;
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            yield break;
+        }
         largeImg.sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new UnityEngine.Vector2(0f, 0f));
     }
 

@@ -112,6 +112,10 @@ public class ConfigTest
         const string sent = "FirebaseAnalyticsHelper.sendEvent(reward_video_30, {\"info\":\"1@";
         for (int i = 1; i <= 31; i++)
         {
+            // a video is counted only when it is shown
+            Assert.False(VideoController.Instance.TryLookVideo(VideoController.shopad));
+            AppHintRewardAd.ShopAd.LoadAd();
+            EngineHost.Step();
             VideoController.Instance.TryLookVideo(VideoController.shopad);
             Assert.Equal(i < 30 ? 0 : 2, EngineHost.Log.Count(x => x.Contains(sent)));
         }

@@ -35,6 +35,7 @@ public class FreeCoinRewardUtil : MonoSingleton<FreeCoinRewardUtil>
 			{
 				var count = Count - (int)(past.TotalSeconds / recoveryInterval);
 				UpdateCount(count);
+				loadedTime = now;
 				if (Count <= 0)
 				{
 					isCountingDown = false;

@@ -36,11 +36,10 @@ public class VideoController
         {
             isSuccess = true;
 			GetVideoInstance(sou).ShowAd();
+            UserBehaviour.Instance.RecordWacthVideoCnt(GameData.CurrentLevel);
+            IapStrategy.AddVideoAdWactchCnt();
+            RemoteAnalytics.LogVideoAdShow2();
 		}
-
-        UserBehaviour.Instance.RecordWacthVideoCnt(GameData.CurrentLevel);
-        IapStrategy.AddVideoAdWactchCnt();
-        RemoteAnalytics.LogVideoAdShow2();
 
         return isSuccess;
 	}
