@@ -134,6 +134,10 @@ public class InputDevicePanel : MonoSingleton<InputDevicePanel>, IReceiver
 
 	private void RemoveLetter(int letterIndex, bool isOneBackSpace = false)
 	{
+		if (_freeze)
+		{
+			return;
+		}
 		int removeNum = 0;
 		if(isOneBackSpace)
 		{
@@ -226,7 +230,7 @@ public class InputDevicePanel : MonoSingleton<InputDevicePanel>, IReceiver
 	{
 		currentLevelWrongNum++;
 		bool isCoinNotEnough = CurrencyManager.CoinCount < 300;
-		if (currentLevelWrongNum == (luckSpinShowContion - 3) && isCoinNotEnough)
+		if (currentLevelWrongNum == Mathf.Max(1, luckSpinShowContion - 3) && isCoinNotEnough)
 			AppHintRewardAd.LuckySpin.LoadAd();
 
 		if (currentLevelWrongNum >= luckSpinShowContion && currentLevelVo.Id > 3 && isCoinNotEnough)

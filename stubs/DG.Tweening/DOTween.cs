@@ -212,13 +212,13 @@ namespace DG.Tweening
             return n;
         }
 
-        internal static int Kill(object target)
+        internal static int Kill(object target, bool complete = false)
         {
             int n = 0;
             foreach (var t in tweens.ToArray())
             {
                 if (!t.active || t.sequenced || !ReferenceEquals(t.target, target)) continue;
-                t.DoKill(false);
+                t.DoKill(complete);
                 n++;
             }
             return n;

@@ -78,7 +78,7 @@ namespace DG.Tweening
                 };
             });
 
-        public static int DOKill(this Component target) => DOTween.Kill(target);
+        public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
     }
 
     public static class DOTweenModuleUI

@@ -191,7 +191,7 @@ public class LevelView : MonoBehaviour
                 tweener.OnComplete(
                     () =>
                     {
-                        Destroy(moveItem.GetComponent<Canvas>());
+                        Destroy(item.target.GetComponent<Canvas>());
 
                         Reg.EventDispatcher.DispatchEvent(AppEventType.MiniStory_SendToInteractive, item);
                     }

@@ -100,7 +100,7 @@ public class OperatingZone : MonoBehaviour
             x =>
             {
                 x.Dispose();
-                Destroy(x);
+                Destroy(x.gameObject);
             }
         );
 
@@ -132,6 +132,7 @@ public class OperatingZone : MonoBehaviour
         this.numLetters = this.progressInfo.NumLetters;
 
         letterAnchoredPositions.Clear();
+        letterPositions.Clear();
 
         //先生成随机序列
         if (this.lettersIndex == null || this.lettersIndex.Count != this.numLetters)
@@ -226,6 +227,10 @@ public class OperatingZone : MonoBehaviour
 
     private void BombAndHint()
     {
+        if (this.NewHintButton != null)
+        {
+            return;
+        }
         int maxNumLetter = GameData.GetMaxNumLetter();
         float startX = CalcStartX(maxNumLetter / rowCount);
         float startY = CalcStartY(rowCount);

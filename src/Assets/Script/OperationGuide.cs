@@ -96,6 +96,7 @@ public class OperationGuide : MonoBehaviour
         {
             if (this.currentState != State.None)
             {
+                this.clickedTweener.Kill();
                 this.accumulatedTime = 0f;
                 this.accumulatedTimeForFreeHint = 0f;
                 this.currentState = State.None;

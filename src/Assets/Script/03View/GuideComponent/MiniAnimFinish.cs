@@ -7,6 +7,11 @@ public class MiniAnimFinish : MonoBehaviour
         Reg.EventDispatcher.AddEventListener(AppEventType.MiniStory_SendToBag, "SetActive", this, false);
     }
 
+    private void OnDestroy()
+    {
+        Reg.EventDispatcher.RemoveEventListener(AppEventType.MiniStory_SendToBag, "SetActive", this, false);
+    }
+
     public void OpenObject()
     {
         gameObject.SetActive(true);

@@ -15,7 +15,7 @@ public class ChildCharacter : MonoBehaviour, ICharacter
 
     private void Awake()
     {
-        ani = ani ?? GetComponent<Animator>();
+        ani = ani != null ? ani : GetComponent<Animator>();
     }
 
     public void PlayAni()
@@ -37,7 +37,7 @@ public class ClownCharacter : MonoBehaviour, ICharacter
 
     private void Awake()
     {
-        ani = ani ?? GetComponent<Animator>();
+        ani = ani != null ? ani : GetComponent<Animator>();
     }
 
     public void PlayAni()

@@ -46,6 +46,7 @@ public class AdjustButtonContent : MonoBehaviour, IPointerDownHandler, IPointerU
     {
         if (content != null)
         {
+            content.transform.DOKill(true);
             content.transform.DOLocalMoveY(content.transform.localPosition.y - contentMoveOffset, 0.1f);
         }
 
@@ -55,6 +56,7 @@ public class AdjustButtonContent : MonoBehaviour, IPointerDownHandler, IPointerU
             {
                 if (content != null)
                 {
+                    content.transform.DOKill(true);
                     content.transform.DOLocalMoveY(content.transform.localPosition.y - contentMoveOffset, 0.1f);
                 }
             }
@@ -68,6 +70,7 @@ public class AdjustButtonContent : MonoBehaviour, IPointerDownHandler, IPointerU
     {
         if (content != null)
         {
+            content.transform.DOKill(true);
             content.transform.DOLocalMoveY(content.transform.localPosition.y + contentMoveOffset, 0.1f);
         }
 
@@ -77,6 +80,7 @@ public class AdjustButtonContent : MonoBehaviour, IPointerDownHandler, IPointerU
             {
                 if (content != null)
                 {
+                    content.transform.DOKill(true);
                     content.transform.DOLocalMoveY(content.transform.localPosition.y + contentMoveOffset, 0.1f);
                 }
             }

@@ -12,7 +12,7 @@ public class AdjustChildrenWithHeight : MonoBehaviour
     {
         RectTransform rectTransform = transform.GetComponent<RectTransform>();
         float value = (rectTransform.rect.height - verticalPadding * 2f) / preferredHeight;
-        if (value >= 1f || rectTransform.rect.height < preferredHeight)
+        if (value >= 1f)
         {
             ScaleValue = 1f;
         }

@@ -122,6 +122,7 @@ public class GameHUD : MonoBehaviour
         else
         {
             extendHintButton.BrainHintButton.interactable = true;
+            brainCostText.gameObject.SetActive(true);
             brainCostText.text = $"{ConfigController.GetBrainHintCoinCount(currentProgressInfo.useBrainCount)}";
             CheckBrain(progressInfo);
 
