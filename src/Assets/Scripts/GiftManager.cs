@@ -84,6 +84,6 @@ public class GiftManager
     private GiftType GetRandomSpinType()
     {
         var tmp = UnityEngine.Random.Range(0, 2);
-        return (GiftType)(tmp == 1 ? 4 : 3);
+        return tmp == 1 ? GiftType.SpinReward_Box : GiftType.SpinReward;
     }
 }
