@@ -8,12 +8,12 @@ public class BoostObject
     public string name;
     public string desc;
     public int days;
-    public BoostObject(int id, string n, string d, int day)
+    public BoostObject(int id, string name, string desc, int days)
     {
         this.Id = id;
-        this.name = n;
-        this.desc = d;
-        this.days = day;
+        this.name = name;
+        this.desc = desc;
+        this.days = days;
     }
 }
 public class GiftManager
@@ -69,12 +69,12 @@ public class GiftManager
     }
     public GiftType GetWinpageGiftType()
     {
-        var tmp = UnityEngine.Random.Range(0, 100);
-        if (tmp < 68)
+        var roll = UnityEngine.Random.Range(0, 100);
+        if (roll < 68)
         {
             return this.GetRandomSpinType();
         }
-        if (tmp < 100)
+        if (roll < 100)
         {
             return GiftType.Coin_25;
         }
@@ -83,7 +83,7 @@ public class GiftManager
 
     private GiftType GetRandomSpinType()
     {
-        var tmp = UnityEngine.Random.Range(0, 2);
-        return tmp == 1 ? GiftType.SpinReward_Box : GiftType.SpinReward;
+        var roll = UnityEngine.Random.Range(0, 2);
+        return roll == 1 ? GiftType.SpinReward_Box : GiftType.SpinReward;
     }
 }
