@@ -177,7 +177,7 @@ public class SpinRewardDialog : DialogBase<SpinRewardDialogContext> {
   private void Spin() {
     spinButton.gameObject.SetActive(false);
 
-    int selectedItemIndex = 0;
+    int targetIndex = 0;
     float totalChance = 0f;
     foreach (var itemValue in this.itemValues) {
       totalChance = totalChance + itemValue.chance;
@@ -191,7 +191,7 @@ public class SpinRewardDialog : DialogBase<SpinRewardDialogContext> {
       }
 
       if (random < itemValue.chance) {
-        selectedItemIndex = i;
+        targetIndex = i;
         break;
       }
       else {
@@ -200,7 +200,7 @@ public class SpinRewardDialog : DialogBase<SpinRewardDialogContext> {
     }
 
     spinTimes++;
-    SpinToItem(selectedItemIndex);
+    SpinToItem(targetIndex);
   }
 
   public void OnSpinClicked() {
@@ -242,17 +242,17 @@ public class SpinRewardDialog : DialogBase<SpinRewardDialogContext> {
         break;
 
       case SpinRewardItemType.EscapeObject:
-        BoostObject bo = GiftManager.Instance.GetboostObjectbyId(itemValue.itemValue);
+        BoostObject boostObject = GiftManager.Instance.GetboostObjectbyId(itemValue.itemValue);
         DialogManager.ShowDialog(DialogType.GiftRemindDialog, new GiftRemindDialogContext {
-          BoostObject = bo
+          BoostObject = boostObject
         }, DialogShowOption.STACK);
 
         var until = CPlayerPrefs.GetInt("boost_until_day", 0);
         if (GameData.CurrentLevel <= until) {
-          CPlayerPrefs.SetInt("boost_until_day", until + bo.days);
+          CPlayerPrefs.SetInt("boost_until_day", until + boostObject.days);
         }
         else {
-          CPlayerPrefs.SetInt("boost_until_day", GameData.CurrentLevel - 1 + bo.days);
+          CPlayerPrefs.SetInt("boost_until_day", GameData.CurrentLevel - 1 + boostObject.days);
         }
 
         AfterGetReward(canSpinAgain, isDelayClose);
