@@ -202,11 +202,11 @@ public class WordPreviewer : MonoBehaviour
         }
 
         letterCell.MyTransform.localScale = new Vector3(1.3f, 1.3f, 1.3f);
-        var localPosition = letterCell.MyTransform.position;
-        letterCell.MyTransform.position = new Vector3(localPosition.x, localPosition.y - 0.1f, localPosition.z);
+        var originalPosition = letterCell.MyTransform.position;
+        letterCell.MyTransform.position = new Vector3(originalPosition.x, originalPosition.y - 0.1f, originalPosition.z);
 
         tweener = DOTween.Sequence().Append(letterCell.MyTransform.DOScale(Vector3.one, 0.1f))
-            .Join(letterCell.MyTransform.DOMove(localPosition, 0.1f).SetEase(Ease.InQuart))
+            .Join(letterCell.MyTransform.DOMove(originalPosition, 0.1f).SetEase(Ease.InQuart))
             .SetUpdate(true)
             ;
     }
