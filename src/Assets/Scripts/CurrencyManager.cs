@@ -48,8 +48,7 @@ public static class CurrencyManager
     //得到自带的数目 如果第一次进是5
     public static int GetFreeBombCount()
     {
-        var correntBomb = CPlayerPrefs.GetInt("user_free_bomb_count", 5);  //自带炸弹第一次进去 5个
-        return correntBomb;
+        return CPlayerPrefs.GetInt("user_free_bomb_count", 5);  //自带炸弹第一次进去 5个
     }
 
 
@@ -110,7 +109,6 @@ public static class CurrencyManager
 
     public static int GetFreeHintCount()
     {
-        var hintCount = CPlayerPrefs.GetInt("user_free_hint_count", 0);
-        return hintCount;
+        return CPlayerPrefs.GetInt("user_free_hint_count", 0);
     }
 }

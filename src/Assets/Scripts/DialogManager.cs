@@ -91,7 +91,6 @@ public class DialogManager
             {
                 if (topDialog.Closable())
                 {
-                    string name = topDialog.name;
                     dialogQueue.RemoveAt(dialogQueue.Count - 1);
                     topIndex--;
                     topDialog.OnEscapeClose();

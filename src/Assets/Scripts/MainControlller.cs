@@ -215,10 +215,8 @@ public class MainControlller : SceneBaseController<SceneContext>
     /// <returns></returns>
     private LevelView InstantiateLevelView(int levelId, int defaultLevelId = 1)
     {
-        LevelView view = null;
-        view = UnityUtil.Instantiate<LevelView>(
+        return UnityUtil.Instantiate<LevelView>(
                 string.Format("Scenes/Level_{0}", levelId), string.Format("Scenes/Level_{0}", defaultLevelId));
-        return view;
     }
 
     #region EventHandler
