@@ -66,9 +66,9 @@ public class HintDialog : DialogBase<HintDialogContext>
 
         for (int i = 0; i < items.Length; i++)
         {
-            var tmp = items[i];
-            tmp.SetData(i, messages);
-            tmp.RegisterCallback(() => OnItemRequireUnlocked(tmp));
+            var item = items[i];
+            item.SetData(i, messages);
+            item.RegisterCallback(() => OnItemRequireUnlocked(item));
         }
 
         UpdateList();
@@ -95,7 +95,7 @@ public class HintDialog : DialogBase<HintDialogContext>
 
     private void UpdateList()
     {
-        int valueVisibility = 0;
+        int visibleCount = 0;
         for (int i = 0; i < items.Length; i++)
         {
             var item = items[i];
@@ -105,7 +105,7 @@ public class HintDialog : DialogBase<HintDialogContext>
                 item.gameObject.SetActive(show);
                 if (show)
                 {
-                    ++valueVisibility;
+                    ++visibleCount;
                 }
             }
             else
@@ -114,7 +114,7 @@ public class HintDialog : DialogBase<HintDialogContext>
             }
         }
 
-        int visibility = Mathf.Min(valueVisibility, 3);
+        int visibility = Mathf.Min(visibleCount, 3);
 
         var itemsHeight = items[0].MyTransform.sizeDelta.y * visibility + layoutGroup.spacing * (visibility - 1);
 
