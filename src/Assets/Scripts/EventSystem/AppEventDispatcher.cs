@@ -34,8 +34,8 @@ public class AppEventDispatcher : IDisposable {
       return;
     }
 
-    var d = listeners.Exists(x => x != null && x.Equals(method, context, isStatic));
-    if (!d) {
+    var exists = listeners.Exists(x => x != null && x.Equals(method, context, isStatic));
+    if (!exists) {
       listeners.Add(new ListenerContext
       {
         method = method,
