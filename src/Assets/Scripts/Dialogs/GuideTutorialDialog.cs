@@ -5,11 +5,11 @@ using UnityEngine.UI;
 
 public class GuideTutorialDialogContext : DialogContext
 {
-    public GuideTutorialDialogContext(IGuideObject obj, Vector3 maskPosition, Vector3? handPosition,
+    public GuideTutorialDialogContext(IGuideObject guideObject, Vector3 maskPosition, Vector3? handPosition,
         Vector3? target = null, float maskScaleValue = 3, string from = null, string guideText = null,
         Action callBack = null) : base(from)
     {
-        Object = obj;
+        Object = guideObject;
         MaskPosition = maskPosition;
         MaskScaleValue = maskScaleValue;
         HandPosition = handPosition;
