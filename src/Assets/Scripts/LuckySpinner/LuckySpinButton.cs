@@ -40,8 +40,7 @@ public class LuckySpinButton : MonoBehaviour
             return;
         }
         Vector3 eulerAngles = wheel.transform.rotation.eulerAngles;
-        float q = speed * Time.deltaTime;
-        eulerAngles.z += q;
+        eulerAngles.z += speed * Time.deltaTime;
 
         if (eulerAngles.z > 360)
         {
