@@ -57,7 +57,7 @@ public class LevelListDialog : DialogBase<LevelListDialogContext>, IPointerDownH
         viewRectTransform.DOScale(new Vector3(1, 1, 1), 0); //初始化
 
         for (int i = 0; i < paginalCount; i++) {
-            LevelList clone = (LevelList)Instantiate(levelList, myScrollRect.content); //clone一格关卡界面到ScrollRect的环境中
+            LevelList clone = Instantiate(levelList, myScrollRect.content); //clone一格关卡界面到ScrollRect的环境中
             clone.Init(i);
         }
         Instantiate(comingSoon, myScrollRect.content);
