@@ -79,7 +79,7 @@ public class LevelProgressInfo
         LevelVO info = GameData.GetLevelInfoByOrder(levelOrder);
         if (string.IsNullOrEmpty(info.GiveLetters))
         {
-            string uniqAnswer = StringUtil.UniquedLength(info.Answer);
+            string uniqAnswer = StringUtil.UniqueLetters(info.Answer);
             int numSupply = info.LettersNum - uniqAnswer.Length;
             for (int i = 0; i < numSupply; i++)
             {
@@ -98,7 +98,7 @@ public class LevelProgressInfo
         {
             return new LevelProgressInfo(levelOrder,
                                          info.Answer,
-                                         StringUtil.UniquedLength(info.GiveLetters),
+                                         StringUtil.UniqueLetters(info.GiveLetters),
                                          info.Hint,
                                          info.KeepLetters,
                                          info.Id);

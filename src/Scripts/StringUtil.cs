@@ -14,7 +14,7 @@ public static class StringUtil
     /// <summary>
     /// 去掉重复字母（保留首次出现的顺序）
     /// </summary>
-    public static string UniquedLength(string text)
+    public static string UniqueLetters(string text)
     {
         return new string(text.Distinct().ToArray());
     }
