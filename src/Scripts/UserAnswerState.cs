@@ -15,7 +15,7 @@ public class UserAnswerState
         CharStateDict = new Dictionary<int, ColorState>();
     }
 
-    public int NumOfWords
+    public int NumLetters
     {
         get { return (string.IsNullOrEmpty(Word)) ? 0 : Word.Length; }
     }
@@ -28,7 +28,7 @@ public class UserAnswerState
     public ColorState GetColorState(int index)
     {
         var result = ColorState.None;
-        if (index < NumOfWords && CharStateDict.ContainsKey(index))
+        if (index < NumLetters && CharStateDict.ContainsKey(index))
         {
             result = CharStateDict[index];
         }
