@@ -14,17 +14,17 @@ public class DrawerAnimController : MonoBehaviour
     void Awake()
     {
         OpenDrawer.gameObject.SetActive(false);
-        OpenDrawerButton.onClick.AddListener(OnOpenDeskClick);
-        CloseDrawerButton.onClick.AddListener(OnCloseDeskClick);
+        OpenDrawerButton.onClick.AddListener(OnOpenDrawerClick);
+        CloseDrawerButton.onClick.AddListener(OnCloseDrawerClick);
     }
-    private void OnOpenDeskClick()
+    private void OnOpenDrawerClick()
     {
         if (TriggerElement.isDoElementAnim)
             return;
         OpenDrawer.gameObject.SetActive(true);
 
     }
-    private void OnCloseDeskClick()
+    private void OnCloseDrawerClick()
     {
         if (TriggerElement.isDoElementAnim)
             return;
