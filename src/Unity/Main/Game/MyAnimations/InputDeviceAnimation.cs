@@ -6,14 +6,14 @@ public class InputDeviceAnimation : ElementAnimation
 {
     public override void PlayLargenAnim()
     {
-        var isNull = tweener == null;
+        var shouldDispatch = tweener == null;
         CheckAnimIsNull();
         if (tweener.IsPlaying() == false || tweener.isBackwards)
         {
-            isNull = true;
+            shouldDispatch = true;
             tweener.PlayForward();
         }
-        if (isNull)
+        if (shouldDispatch)
         {
             EventDispatcher.DispatchEvent(AppEventType.InputDeviceExpand);
         }
@@ -23,14 +23,14 @@ public class InputDeviceAnimation : ElementAnimation
 
     public override void PlayReduceAnim()
     {
-        var isNull = tweener == null;
+        var shouldDispatch = tweener == null;
         CheckAnimIsNull();
         if (tweener.IsPlaying() == false || tweener.isBackwards == false)
         {
-            isNull = true;
+            shouldDispatch = true;
             tweener.PlayBackwards();
         }
-        if (isNull)
+        if (shouldDispatch)
         {
             EventDispatcher.DispatchEvent(AppEventType.InputDeviceCollapse);
         }
