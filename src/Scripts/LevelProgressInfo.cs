@@ -86,13 +86,12 @@ public class LevelProgressInfo
                 uniqAnswer = uniqAnswer + GameData.GetSupplyLetter(uniqAnswer);
             }
 
-            LevelProgressInfo levelProg = new LevelProgressInfo(levelOrder,
-                                                                info.Answer,
-                                                                uniqAnswer,
-                                                                info.Hint,
-                                                                info.KeepLetters,
-                                                                info.Id);
-            return levelProg;
+            return new LevelProgressInfo(levelOrder,
+                                         info.Answer,
+                                         uniqAnswer,
+                                         info.Hint,
+                                         info.KeepLetters,
+                                         info.Id);
         }
         else
         {

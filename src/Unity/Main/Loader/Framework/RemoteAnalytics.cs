@@ -245,116 +245,97 @@ public static class RemoteAnalytics
 
     private static bool IsLevelFinishLogEnable()
     {
-        bool isEnable = PlatformAPI.IsFucEnableByRemoteKey("evt_fb_lfz_on");
-        return isEnable;
+        return PlatformAPI.IsFucEnableByRemoteKey("evt_fb_lfz_on");
     }
 
     private static int GetFBLevelFinishValue()
     {
-        int value = PlatformAPI.GetValueByRemoteKey("evt_fb_lfz", 35);
-        return value;
+        return PlatformAPI.GetValueByRemoteKey("evt_fb_lfz", 35);
     }
 
     private static int GetAdWordsLevelFinishValue()
     {
-        int value = PlatformAPI.GetValueByRemoteKey("evt_aw_lfz", 35);
-        return value;
+        return PlatformAPI.GetValueByRemoteKey("evt_aw_lfz", 35);
     }
 
     private static bool IsVideoAdLogEnable()
     {
-        bool isEnable = PlatformAPI.IsFucEnableByRemoteKey("evt_fb_fvi_on");
-        return isEnable;
+        return PlatformAPI.IsFucEnableByRemoteKey("evt_fb_fvi_on");
     }
 
     private static bool IsVideoAdLogEnable2()
     {
-        bool isEnable = PlatformAPI.IsFucEnableByRemoteKey("evt_fb_rv1_on");
-        return isEnable;
+        return PlatformAPI.IsFucEnableByRemoteKey("evt_fb_rv1_on");
     }
 
     private static bool IsVideoAdLogEnable3()
     {
-        bool isEnable = PlatformAPI.IsFucEnableByRemoteKey("evt_fb_rv2_on");
-        return isEnable;
+        return PlatformAPI.IsFucEnableByRemoteKey("evt_fb_rv2_on");
     }
 
     private static int GetFBVideoAdValue()
     {
-        int value = PlatformAPI.GetValueByRemoteKey("evt_fb_fvi", 1);
-        return value;
+        return PlatformAPI.GetValueByRemoteKey("evt_fb_fvi", 1);
     }
 
     private static int GetFBVideoAdValue2()
     {
-        int value = PlatformAPI.GetValueByRemoteKey("evt_fb_rv1", 30);
-        return value;
+        return PlatformAPI.GetValueByRemoteKey("evt_fb_rv1", 30);
     }
 
     private static int GetFBVideoAdValue3()
     {
-        int value = PlatformAPI.GetValueByRemoteKey("evt_fb_rv2", 50);
-        return value;
+        return PlatformAPI.GetValueByRemoteKey("evt_fb_rv2", 50);
     }
 
     private static int GetAdWordsVideoAdValue()
     {
-        int value = PlatformAPI.GetValueByRemoteKey("evt_aw_fvi", 1);
-        return value;
+        return PlatformAPI.GetValueByRemoteKey("evt_aw_fvi", 1);
     }
 
     private static int GetAdWordsVideoAdValue2()
     {
-        int value = PlatformAPI.GetValueByRemoteKey("evt_aw_rv1", 30);
-        return value;
+        return PlatformAPI.GetValueByRemoteKey("evt_aw_rv1", 30);
     }
 
     private static int GetAdWordsVideoAdValue3()
     {
-        int value = PlatformAPI.GetValueByRemoteKey("evt_aw_rv2", 50);
-        return value;
+        return PlatformAPI.GetValueByRemoteKey("evt_aw_rv2", 50);
     }
 
     private static bool IsLoginFBLogEnable()
     {
-        bool isEnable = PlatformAPI.IsFucEnableByRemoteKey("evt_fb_hsi_on");
-        return isEnable;
+        return PlatformAPI.IsFucEnableByRemoteKey("evt_fb_hsi_on");
     }
 
     private static int GetLoginFBValue()
     {
-        int value = PlatformAPI.GetValueByRemoteKey("evt_fb_hsi", 3);
-        return value;
+        return PlatformAPI.GetValueByRemoteKey("evt_fb_hsi", 3);
     }
 
     private static int GetLoginAdWordsValue()
     {
-        int value = PlatformAPI.GetValueByRemoteKey("evt_aw_hsi", 3);
-        return value;
+        return PlatformAPI.GetValueByRemoteKey("evt_aw_hsi", 3);
     }
 
     private static int GetLoginCountFBValue()
     {
-        int value = PlatformAPI.GetValueByRemoteKey("evt_fb_hsv", 5);
-        return value;
+        return PlatformAPI.GetValueByRemoteKey("evt_fb_hsv", 5);
     }
 
     private static bool IsLoginCountFBLogEnable()
     {
-        bool isEnable = PlatformAPI.IsFucEnableByRemoteKey("evt_fb_hsv_on");
-        return isEnable;
+        return PlatformAPI.IsFucEnableByRemoteKey("evt_fb_hsv_on");
     }
 
     private static int GetLoginCountAdWordsValue()
     {
-        int value = PlatformAPI.GetValueByRemoteKey("evt_aw_hsv", 5);
-        return value;
+        return PlatformAPI.GetValueByRemoteKey("evt_aw_hsv", 5);
     }
 
     private static bool IsFBRateusLogEnable()
     {
-        bool isEnable = PlatformAPI.IsFucEnableByRemoteKey("evt_fb_ruf_on");
-        return isEnable;
+        return PlatformAPI.IsFucEnableByRemoteKey("evt_fb_ruf_on");
     }
 
     private static void SetRecordLog(string key)
@@ -365,14 +346,12 @@ public static class RemoteAnalytics
 
     private static bool IsRecordLog(string key)
     {
-        bool value = CPlayerPrefs.GetBool(key, false);
-        return value;
+        return CPlayerPrefs.GetBool(key, false);
     }
 
     private static string GetRecordLog(string key1, string key2)
     {
-        string strLog = key1 + "_" + key2;
-        return strLog;
+        return key1 + "_" + key2;
     }
 
     #endregion
