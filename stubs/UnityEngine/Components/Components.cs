@@ -19,9 +19,6 @@ namespace UnityEngine
     {
         /// <summary>The first live Camera, or a blank one made on first use.</summary>
         public static Camera main => FindObjectOfType<Camera>() ?? new GameObject("Main Camera").AddComponent<Camera>();
-
-        /// <summary>Headless the screen is the world's XY plane (a screen-space overlay).</summary>
-        public Vector3 WorldToScreenPoint(Vector3 position) => position;
     }
 
     /// <summary>No animation clips headless: states and parameters change nothing.</summary>

@@ -12,7 +12,6 @@ namespace UnityEngine
         public override string name { get => go?.name; set { if (go != null) go.name = value; } }
 
         public T GetComponent<T>() => go.GetComponent<T>();
-        public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
 
         public void SendMessage(string methodName, SendMessageOptions options) => Engine.Send(go, methodName, new object[0], options, false);

@@ -56,12 +56,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T GetComponentInChildren<T>()
-        {
-            var all = GetComponentsInChildren<T>();
-            return all.Length > 0 ? all[0] : default;
-        }
-
         public T[] GetComponentsInChildren<T>()
         {
             var list = new List<T>();

@@ -12,7 +12,6 @@ namespace UnityEngine
         Quaternion rot = Quaternion.identity;
 
         public Transform parent { get => parentT; }
-        public Transform GetChild(int index) => children[index];
 
         /// <summary>Children in order (a copy, so the loop may destroy or move them).</summary>
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();

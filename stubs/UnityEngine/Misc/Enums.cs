@@ -5,7 +5,7 @@ namespace UnityEngine
 {
     public enum KeyCode { Escape = 27 }
 
-    public enum RuntimePlatform { Android = 11, LinuxPlayer = 13 }
+    public enum RuntimePlatform { Android = 11 }
 
     public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 
