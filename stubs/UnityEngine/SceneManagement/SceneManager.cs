@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.SceneManagement.SceneManager (headless): scenes are built from the host's table (EngineHost.DefineScene).
+// Stand-in for UnityEngine.SceneManagement.SceneManager (headless): scenes are built from their view files (EngineHost).
 namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
