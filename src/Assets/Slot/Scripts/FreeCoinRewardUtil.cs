@@ -104,13 +104,13 @@ public class FreeCoinRewardUtil : MonoSingleton<FreeCoinRewardUtil>
             }
         }
 
-        int num = maxValue - step * Count;
-        if (num < minValue)
+        int rewardNum = maxValue - step * Count;
+        if (rewardNum < minValue)
         {
-            num = minValue;
+            rewardNum = minValue;
         }
          
-        return num;
+        return rewardNum;
     }
 
 
