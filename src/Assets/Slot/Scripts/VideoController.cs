@@ -84,34 +84,34 @@ public class VideoController
         Destroy(AppHintRewardAd.ShopAd);
 	}
 
-	void Init(AppHintRewardAd obj, AppEventType video_loaded, AppEventType video_rewarded, AppEventType video_closed, AppEventType video_clicked)
+	void Init(AppHintRewardAd ad, AppEventType video_loaded, AppEventType video_rewarded, AppEventType video_closed, AppEventType video_clicked)
 	{
-		obj.OnVideoLoaded = () =>
+		ad.OnVideoLoaded = () =>
         {
             Reg.EventDispatcher.DispatchEvent(video_loaded);
         };
         
-        obj.OnVideoRewarded = () =>
+        ad.OnVideoRewarded = () =>
         {
             Reg.EventDispatcher.DispatchEvent(video_rewarded);
         };
 
-        obj.OnVideoClosed = () =>
+        ad.OnVideoClosed = () =>
         {
             Reg.EventDispatcher.DispatchEvent(video_closed);
         };
         
-        obj.OnVideoClicked = () =>
+        ad.OnVideoClicked = () =>
         {
             Reg.EventDispatcher.DispatchEvent(video_clicked);
         };
 	}
 
-	void Destroy(AppHintRewardAd obj)
+	void Destroy(AppHintRewardAd ad)
     {
-		obj.OnVideoLoaded = null;
-        obj.OnVideoRewarded = null;
-        obj.OnVideoClosed = null;
-        obj.OnVideoClicked = null;
+		ad.OnVideoLoaded = null;
+        ad.OnVideoRewarded = null;
+        ad.OnVideoClosed = null;
+        ad.OnVideoClicked = null;
 	}
 }
