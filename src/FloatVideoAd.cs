@@ -45,8 +45,7 @@ public class FloatVideoAd : MonoBehaviour
             GameObject floatVideoAdPrefab = Resources.Load<GameObject>("Prefabs/Ads/FloatVideoAd");
             if (floatVideoAdPrefab != null)
             {
-                GameObject floatVideoAd = Instantiate<GameObject>(floatVideoAdPrefab);
-                return floatVideoAd;
+                return Instantiate<GameObject>(floatVideoAdPrefab);
             }
         }
 
