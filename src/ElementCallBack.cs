@@ -25,20 +25,20 @@ public class ElementCallBack : MonoBehaviour
     {
         characters = new List<ICharacter>();
         ICharacterScr = ICharacterScr ?? new List<MonoBehaviour>();
-        foreach (var VARIABLE in ICharacterScr)
+        foreach (var behaviour in ICharacterScr)
         {
-            if (VARIABLE.GetComponent<ICharacter>() != null)
+            if (behaviour.GetComponent<ICharacter>() != null)
             {
-                characters.Add(VARIABLE.GetComponent<ICharacter>());
+                characters.Add(behaviour.GetComponent<ICharacter>());
             }
         }
     }
 
     public void CallBack()
     {
-        foreach (var VARIABLE in characters)
+        foreach (var character in characters)
         {
-            VARIABLE.CharacterCallBack();
+            character.CharacterCallBack();
         }
 
         if (GetComponent<Animator>() != null)
