@@ -45,11 +45,11 @@ public abstract class GuideObject : MonoBehaviour, IGuideObject
             var record = GuideManager.GetGuideRecord(GroupVo.NextKey);
             if (record != null)
             {
-                var vo = GuideManager.GetGroup(GroupVo.NextKey);
-                if (record.StepId <= 0 && record.StepId < vo.EndStepId)
+                var nextGroup = GuideManager.GetGroup(GroupVo.NextKey);
+                if (record.StepId <= 0 && record.StepId < nextGroup.EndStepId)
                 {
-                    GuideStepVO v = vo.GetNextStep(record.StepId);
-                    record.StepId = v.Id;
+                    GuideStepVO nextStep = nextGroup.GetNextStep(record.StepId);
+                    record.StepId = nextStep.Id;
                     GuideManager.SaveGuideRecord(GroupVo.NextKey, record, true);
                 }
             }
@@ -83,11 +83,11 @@ public abstract class GuideObject : MonoBehaviour, IGuideObject
     {
         if (!IsCompleted())
         {
-            GuideStepVO v = GroupVo.GetNextStep(guideRecord.StepId);
-            guideRecord.StepId = v.Id;
+            GuideStepVO nextStep = GroupVo.GetNextStep(guideRecord.StepId);
+            guideRecord.StepId = nextStep.Id;
             GuideManager.SaveGuideRecord(GroupKey, guideRecord, true);
             DoAction();
-            if (v.IsEnd)
+            if (nextStep.IsEnd)
             {
                 if (GroupVo.HasNext())
                 {
