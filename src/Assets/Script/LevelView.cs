@@ -125,9 +125,9 @@ public class LevelView : MonoBehaviour
         {
             InputDevicePanel.Instance.RevealHint(index, fromPosition);
         }
-        var io = inputDevices[0].GetComponent<RectTransform>();
-        hintAnim.MyTransform.sizeDelta = new Vector3(io.sizeDelta.x, io.sizeDelta.x);
-        hintAnim.StartWith(fromPosition, io.position, null);
+        var deviceTransform = inputDevices[0].GetComponent<RectTransform>();
+        hintAnim.MyTransform.sizeDelta = new Vector3(deviceTransform.sizeDelta.x, deviceTransform.sizeDelta.x);
+        hintAnim.StartWith(fromPosition, deviceTransform.position, null);
     }
 
     void OnApplicationQuit()
@@ -235,9 +235,9 @@ public class LevelView : MonoBehaviour
         RectTransform rt = story.GetComponent<RectTransform>();
         Vector2 vec = rt.sizeDelta;
         float max = vec.x > vec.y ? vec.x : vec.y;
-        var v = preferNorm / (max * 1f);
+        var scale = preferNorm / (max * 1f);
         story.GetComponent<Image>().SetNativeSize();
-        story.transform.localScale = new Vector3(v, v, v);
+        story.transform.localScale = new Vector3(scale, scale, scale);
         story.transform.position = new Vector3(0, 0, 0);
         items[0].sprite = bagBg_2;
     }
