@@ -235,7 +235,7 @@ public class LevelView : MonoBehaviour
         RectTransform rt = story.GetComponent<RectTransform>();
         Vector2 vec = rt.sizeDelta;
         float max = vec.x > vec.y ? vec.x : vec.y;
-        var scale = preferNorm / (max * 1f);
+        var scale = preferNorm / max;
         story.GetComponent<Image>().SetNativeSize();
         story.transform.localScale = new Vector3(scale, scale, scale);
         story.transform.position = new Vector3(0, 0, 0);
